@@ -1,0 +1,61 @@
+using UnityEngine;
+
+/// <summary>
+/// Straight charged shot that damages enemies on contact and is removed once it leaves the screen.
+/// </summary>
+public class ChargeRoboShot01 : AttackBase
+{
+	//消去用
+	private float time;
+
+
+	protected override void InitEachClass()
+	{
+		waitAttackFrame = 1;
+
+        //音登録
+        hitSound = MySound.SOUND_LIST.SE_HIT_LAUNCHAR;
+	}
+
+	protected override void UpdateEachClass()
+	{
+		//画面外に行ったら消す
+		time -= Time.deltaTime;
+		
+		if( time < 0 )
+		{
+			// The screen check throttles to once every 0.2 s.
+			time = 0.2f;
+			
+			if( Hit.HitScreenOutSurplus( refTransform.position.x , refTransform.position.z ) )
+			{
+				Destroy(this.gameObject);
+			}
+		}
+	}
+	
+//----------------------------------------------
+//	HIT時処理
+//----------------------------------------------
+	void OnTriggerEnter(Collider other)
+	{
+        //当たり判定がオンになるまで待つ
+        if (!attackFlag)
+        {
+            return;
+        }
+
+		// Only enemies take damage, but the sound and hit effect play for any trigger once
+		// attackFlag is set.
+		if( other.gameObject.tag == "Enemy" )
+		{
+			other.gameObject.SendMessage("AddDamage",attackPoint );
+		}
+
+		MySound.Play(hitSound, MySound.SOUND_MENU.CREATE_ONCE);
+
+		// 爆発エフェクト生成
+		GameObject obj = Instantiate(hitEffectPrefab) as GameObject;
+		obj.transform.position = refTransform.position;
+	}
+}

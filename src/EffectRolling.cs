@@ -1,0 +1,40 @@
+using UnityEngine;
+
+public class EffectRolling : MonoBehaviour
+{
+	public float rollSpeed;
+	
+	private Transform refTransform;
+	
+	private float angle;
+	private float deg2Rad;
+	private float rollDirection;
+	
+	private void Awake()
+	{
+		refTransform = transform;
+		
+		deg2Rad = Mathf.PI / 180;
+		
+		rollDirection = 1.0f;
+	}
+
+	void Update()
+	{
+		// The angle keeps growing and is applied each frame as a further rotation, so the spin
+		// speeds up over time.
+		angle += rollSpeed * Time.deltaTime * rollDirection;
+		
+		float rad = angle * deg2Rad;
+		
+		refTransform.RotateAround(Vector3.up, rad);
+	}
+	
+	/// <summary>
+	/// Pass -1 to reverse; the value multiplies the angle step.
+	/// </summary>
+	public void RollDirection(float direction)
+	{
+		rollDirection = direction;
+	}
+}

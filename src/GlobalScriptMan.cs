@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class GlobalScriptMan : MonoBehaviour {
+    private MpUserData m_MpUserData;
+
+	// Use this for initialization
+    private void Awake()
+    {
+        m_MpUserData = GetComponent<MpUserData>();
+	}
+
+    public MpUserData GetMpUserData()
+    {
+        return m_MpUserData;
+    }
+}

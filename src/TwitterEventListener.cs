@@ -1,0 +1,9 @@
+using UnityEngine;
+
+
+//--------------------------------------------
+//	TwitterEventListenerクラス
+//--------------------------------------------
+public class TwitterEventListener : MonoBehaviour
+{
+}
