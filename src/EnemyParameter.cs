@@ -21,6 +21,12 @@ public class EnemyParameter : MonoBehaviour
         MAX,
     }
 
+    // 7面ボスの種類 (Enemy.bossType の値)
+    public static class ST7_BOSSTYPE
+    {
+        public const int BACK = 1;
+    }
+
     // 弾の種類
     public enum SHOT_TYPE
     {

@@ -91,7 +91,7 @@ public class EventPlayerController : PlayerController {
 		int input = -1;
 		ngui_interface.press_button_RayCheck();
 
-		if( state == (int)STATE.NORMAL ){
+		if( state == (int)STATE.SHIP ){
 			if( ngui_interface.press_button_p() ){
 				input = 0;
 			}else if( ngui_interface.press_button_c() ){
@@ -165,7 +165,7 @@ public class EventPlayerController : PlayerController {
 			return;
 		}
 
-		if( state == (int)STATE.BOM ){
+		if( state == (int)STATE.ROBO ){
 			ngui_interface.infomation_disp( ngui_interface.DISP_MODE.INFO_BOM, true ); 
 			ngui_interface.infomation_disp( ngui_interface.DISP_MODE.INFO_BUTTON_F, false ); 
 			ngui_interface.update_bom_num( bombNum ); 

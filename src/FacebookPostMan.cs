@@ -234,8 +234,8 @@ public class FacebookPostMan : MonoSingleton<FacebookPostMan> {
 				case eRequest.GET_MY_DATA:
 					{
 						Prime31.FacebookMeResult user_data = (Prime31.FacebookMeResult)MonoSingleton<FacebookPost>.instance.GetGraphResult();
-						FacebookDataMan.MyData.SetUserData( user_data.id, user_data.name, null );
-						FacebookDataMan.FriendData.SetUserData( user_data.id, user_data.name, null );
+						FacebookDataMan.MyData.SetUserData( user_data.id, user_data.name, (Texture)null);
+						FacebookDataMan.FriendData.SetUserData( user_data.id, user_data.name, (Texture)null);
 					}
 					break;
 				case eRequest.GET_FRIENDS:
@@ -243,7 +243,7 @@ public class FacebookPostMan : MonoSingleton<FacebookPostMan> {
 						Prime31.FacebookFriendsResult user_data = (Prime31.FacebookFriendsResult)MonoSingleton<FacebookPost>.instance.GetGraphResult();
 						List<Prime31.FacebookFriend> friends = user_data.data;
 						foreach( Prime31.FacebookFriend data in friends ){
-							FacebookDataMan.FriendData.SetUserData( data.id, data.name, null );
+							FacebookDataMan.FriendData.SetUserData( data.id, data.name, (Texture)null);
 						}
 					}
 					break;
@@ -315,7 +315,7 @@ public class FacebookPostMan : MonoSingleton<FacebookPostMan> {
 			WWW www = new WWW( PROFILE_PICTURE_URL );
 			yield return www;
 			if( www.error != null ){
-				fb_data.SetUserData( user_id, null, null );
+				fb_data.SetUserData( user_id, null, (Texture)null);
 			}else{
 				fb_data.SetUserData( user_id, null, www.texture );
 				m_Result = true;
@@ -344,7 +344,7 @@ public class FacebookPostMan : MonoSingleton<FacebookPostMan> {
 				WWW www = new WWW( PROFILE_PICTURE_URL );
 				yield return www;
 				if( www.error != null ){
-					fb_data.SetUserData( user_id[i], null, null );
+					fb_data.SetUserData( user_id[i], null, (Texture)null);
 				}else{
 					fb_data.SetUserData( user_id[i], null, www.texture );
 				}

@@ -51,7 +51,7 @@ public class FacebookSaveData
 		try
 		{
 			/* ロード */
-			string json = PlayerData.GetInstance().GetUser( (int)PlayerData.eParam.FACEBOOK_JSON_DATA );
+			string json = PlayerData.GetInstance().GetUser( (int)PlayerData.USER_DATA_KEY.FB_DATA );
 			if ( ( json != null )
 				&&
 				( json != string.Empty ) )
@@ -95,7 +95,7 @@ public class FacebookSaveData
 	{
 		if ( m_Body != null )
 		{
-			PlayerData.GetInstance().SetUser( (int)PlayerData.eParam.FACEBOOK_JSON_DATA, LitJson.JsonMapper.ToJson( m_Body ) );
+			PlayerData.GetInstance().SetUser( (int)PlayerData.USER_DATA_KEY.FB_DATA, LitJson.JsonMapper.ToJson( m_Body ) );
 		}
 	}
 	

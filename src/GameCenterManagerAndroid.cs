@@ -60,7 +60,7 @@ public class GameCenterManagerAndroid : MonoBehaviour {
 	{
 		string url = LEADER_BOARD_URL;
 
-		string userId = PlayerData.GetInstance().GetUser( PlayerData.USER_LIST.USER_NO );
+		string userId = PlayerData.GetInstance().GetUser( (int)PlayerData.USER_DATA_KEY.USER_NO );
 		if( userId != null && userId.Length != 0 ) {
 			url = url + "user" + userId + "/";
 		}
@@ -74,7 +74,7 @@ public class GameCenterManagerAndroid : MonoBehaviour {
 	public void ShowLeaderBoard(int rank)
 	{
 		string url = LEADER_BOARD_URL + LEADER_BOARD_ID;
-		string userId = PlayerData.GetInstance().GetUser( PlayerData.USER_LIST.USER_NO );
+		string userId = PlayerData.GetInstance().GetUser( (int)PlayerData.USER_DATA_KEY.USER_NO );
 
 		switch( rank )
 		{
@@ -108,7 +108,7 @@ public class GameCenterManagerAndroid : MonoBehaviour {
 	public void SetScore(int rank, int score)
 	{
 		StartCoroutine("SetUser");
-		if(	string.Compare( PlayerData.GetInstance().GetUser( PlayerData.USER_LIST.REGISTER_FLAG ), "true") == 0 ) {
+		if(	string.Compare( PlayerData.GetInstance().GetUser( (int)PlayerData.USER_DATA_KEY.REGISTER ), "true") == 0 ) {
 			mRank = rank;
 			mScore = score;
 			StartCoroutine("RegisterScore");
@@ -121,7 +121,7 @@ public class GameCenterManagerAndroid : MonoBehaviour {
 	public void SetUser()
 	{
 		PlayerData player = PlayerData.GetInstance();
-		if(	string.Compare( player.GetUser( PlayerData.USER_LIST.REGISTER_FLAG ), "true") != 0 ) {
+		if(	string.Compare( player.GetUser( (int)PlayerData.USER_DATA_KEY.REGISTER ), "true") != 0 ) {
 			RegisterUser();
 		}
 	}
@@ -134,7 +134,7 @@ public class GameCenterManagerAndroid : MonoBehaviour {
 		int rank = mRank;
 		int score = mScore;
 		PlayerData player = PlayerData.GetInstance();
-		string userId = player.GetUser( PlayerData.USER_LIST.ID );
+		string userId = player.GetUser( (int)PlayerData.USER_DATA_KEY.USER_ID );
 		
 		CreateSignature("POST", SCORE_REGISTER_URL);
 		
@@ -228,9 +228,9 @@ public class GameCenterManagerAndroid : MonoBehaviour {
 
 			string userId = json.GetField( "tmpUserId" ).ToString();
 			userId = userId.Substring( 1, userId.Length - 2 );
-			player.SetUser( PlayerData.USER_LIST.ID, userId );
-			player.SetUser( PlayerData.USER_LIST.USER_NO, json.GetField( "tmpUserNumber" ).ToString() );
-			player.SetUser( PlayerData.USER_LIST.REGISTER_FLAG, "true");
+			player.SetUser( (int)PlayerData.USER_DATA_KEY.USER_ID, userId );
+			player.SetUser( (int)PlayerData.USER_DATA_KEY.USER_NO, json.GetField( "tmpUserNumber" ).ToString() );
+			player.SetUser( (int)PlayerData.USER_DATA_KEY.REGISTER, "true");
 
 			reader.Close();
 

@@ -34,7 +34,8 @@ public class GameManager : MonoBehaviour
 		NORMAL,
 		HARD,
 		VERY_HARD,
-		MAX
+		MAX,
+		TUTORIAL = -1,
 	}
 	
 	//*** ステージナンバーの定義 ***
@@ -191,7 +192,7 @@ public class GameManager : MonoBehaviour
 		shipOrder = new int[]{0,1,2};
 				
 		PlayerData playerInstance = PlayerData.GetInstance();
-		int config = playerInstance.Get(PlayerData.CONFIG);
+		int config = playerInstance.Get((int)PlayerData.DATA_KEY.CONFIG_PARAM);
 		if( (config & PlayerData.CONFIG_VIRTUAL_PAD_MASK) != 0 )
 		{
 			SetControllerType( 1 ); // ゲームパッドの場合
@@ -202,19 +203,19 @@ public class GameManager : MonoBehaviour
 		}
 		
 		MySound.setVolume(config & PlayerData.CONFIG_SOUND_LEVEL);
-		config = playerInstance.Get(PlayerData.TITLE_CURSOL);
+		config = playerInstance.Get((int)PlayerData.DATA_KEY.CONFIG_LEVEL);
 		SetGameLevel(config);
 		
 		//*** リザルト用 ***
-		recordHighscore = playerInstance.Get(PlayerData.HIGHSCORE_VERY_EASY + sGameLevel);
-		recordTotalExp = playerInstance.Get(PlayerData.TOTAL_EXP);
+		recordHighscore = playerInstance.Get((int)PlayerData.DATA_KEY.STATUS_0_HISCORE + sGameLevel);
+		recordTotalExp = playerInstance.Get((int)PlayerData.DATA_KEY.TOTAL_EXP);
 		
 		recordPlayCount = 0;
-		recordPlayCount += playerInstance.Get((int)PlayerData.STAGE1_PLAY_VERY_EASY);
-		recordPlayCount += playerInstance.Get((int)PlayerData.STAGE1_PLAY_EASY);
-		recordPlayCount += playerInstance.Get((int)PlayerData.STAGE1_PLAY_NORMAL);
-		recordPlayCount += playerInstance.Get((int)PlayerData.STAGE1_PLAY_HARD);
-		recordPlayCount += playerInstance.Get((int)PlayerData.STAGE1_PLAY_VERY_HARD);
+		recordPlayCount += playerInstance.Get((int)PlayerData.DATA_KEY.STATUS_0_TIMES);
+		recordPlayCount += playerInstance.Get((int)PlayerData.DATA_KEY.STATUS_1_TIMES);
+		recordPlayCount += playerInstance.Get((int)PlayerData.DATA_KEY.STATUS_2_TIMES);
+		recordPlayCount += playerInstance.Get((int)PlayerData.DATA_KEY.STATUS_3_TIMES);
+		recordPlayCount += playerInstance.Get((int)PlayerData.DATA_KEY.STATUS_4_TIMES);
 		
 		Score.Init();
 	}
@@ -330,7 +331,7 @@ public class GameManager : MonoBehaviour
 		releaseStageNumber |= 1 << ((int)STAGE_NUMBER.STAGE_7 & 31);
 		releaseStageNumber |= 1 << ((int)STAGE_NUMBER.STAGE_8 & 31);
 		PlayerData playerData = PlayerData.GetInstance();
-			int sScore = playerData.Get(PlayerData.TOTAL_EXP);
+			int sScore = playerData.Get((int)PlayerData.DATA_KEY.TOTAL_EXP);
 			// Extra stages unlock from the saved lifetime total experience: 2500 for stage 9, 5000
 			// for 10 and 10000 for 11. The bits are only ever OR-ed in, so an unlocked stage stays
 			// unlocked for the session.
@@ -349,13 +350,13 @@ public class GameManager : MonoBehaviour
 				releaseStageNumber |= 1 << ((int)STAGE_NUMBER.EX_STAGE_11 & 31);
 			}
 		
-		sExp = PlayerData.GetInstance().Get(PlayerData.EXP);
+		sExp = PlayerData.GetInstance().Get((int)PlayerData.DATA_KEY.EXP);
 		
 		//*** リザルト用 ***
-		recordHighscore = playerData.Get(PlayerData.HIGHSCORE_VERY_EASY + sGameLevel);
-		recordTotalExp = playerData.Get(PlayerData.TOTAL_EXP);
-		recordStageNumber = playerData.Get(PlayerData.HIGHSTAGE_VERY_EASY + sGameLevel);
-		recordLoopCount = playerData.Get(PlayerData.HIGHLOOP);
+		recordHighscore = playerData.Get((int)PlayerData.DATA_KEY.STATUS_0_HISCORE + sGameLevel);
+		recordTotalExp = playerData.Get((int)PlayerData.DATA_KEY.TOTAL_EXP);
+		recordStageNumber = playerData.Get((int)PlayerData.DATA_KEY.STATUS_0_STAGE + sGameLevel);
+		recordLoopCount = playerData.Get((int)PlayerData.DATA_KEY.STATUS_0_LOOP + sGameLevel);
 		
 		AttackBase.InitAttackBase( GetPlayerController() );
 		
@@ -731,12 +732,12 @@ public class GameManager : MonoBehaviour
 			int[] id = new int[count];
 			int[] workData = new int[count];
 			
-			id[0] = (int)PlayerData.HIGHSTAGE_VERY_EASY + sGameLevel;
-			id[1] = (int)PlayerData.HIGHLOOP + sGameLevel;
-			id[2] = (int)PlayerData.HIGHSCORE_VERY_EASY + sGameLevel;
-			id[3] = (int)PlayerData.PLAY_TIME + sGameLevel;
-			id[4] = (int)PlayerData.PLAY_COUNT + sGameLevel;
-			id[5] = (int)PlayerData.DESTROY + sGameLevel;
+			id[0] = (int)PlayerData.DATA_KEY.STATUS_0_LOOP + sGameLevel;
+			id[1] = (int)PlayerData.DATA_KEY.STATUS_0_STAGE + sGameLevel;
+			id[2] = (int)PlayerData.DATA_KEY.STATUS_0_HISCORE + sGameLevel;
+			id[3] = (int)PlayerData.DATA_KEY.STATUS_0_HOURS + sGameLevel;
+			id[4] = (int)PlayerData.DATA_KEY.STATUS_0_TIMES + sGameLevel;
+			id[5] = (int)PlayerData.DATA_KEY.STATUS_0_ENEMIES + sGameLevel;
 			
 			for( int i = 0; i < count; ++i )
 			{
@@ -747,10 +748,10 @@ public class GameManager : MonoBehaviour
 			// Winning on Very Hard also sets the Very Hard flag.
 			if( sGameResult && nowStageNumber == (int)STAGE_NUMBER.STAGE_1 )
 			{
-				playerInstance.Set(PlayerData.CONFIG_HARD,1);
+				playerInstance.Set((int)PlayerData.DATA_KEY.CONFIG_HARD,1);
 				if( sGameLevel == (int)GAME_LEVEL.VERY_HARD )
 				{
-					playerInstance.Set(PlayerData.CONFIG_VERY_HARD,1);
+					playerInstance.Set((int)PlayerData.DATA_KEY.CONFIG_VERY_HARD,1);
 				}
 			}
 
@@ -800,25 +801,25 @@ public class GameManager : MonoBehaviour
 			
 			// The experience earned this run is added to the lifetime total. The spendable
 			// experience is stored as it stands.
-			int setWorkData = playerInstance.Get(PlayerData.TOTAL_EXP) + totalExp;
-			playerInstance.Set(PlayerData.TOTAL_EXP,setWorkData);
+			int setWorkData = playerInstance.Get((int)PlayerData.DATA_KEY.TOTAL_EXP) + totalExp;
+			playerInstance.Set((int)PlayerData.DATA_KEY.TOTAL_EXP,setWorkData);
 			
-			playerInstance.Set(PlayerData.EXP,sExp);
+			playerInstance.Set((int)PlayerData.DATA_KEY.EXP,sExp);
 		}
 		
 		if( SceneManager.GetActiveScene().name == "event" )
 		{
 			//*** イベントスタック用処理 ***
-			playerInstance.Set((int)PlayerData.EVENT_PARAM0_VERY_EASY + 00, ngui_events.get_data(0));
-			playerInstance.Set((int)PlayerData.EVENT_PARAM0_VERY_EASY + 01, ngui_events.get_data(1));
-			playerInstance.Set((int)PlayerData.EVENT_PARAM0_VERY_EASY + 02, ngui_events.get_data(2));
-			playerInstance.Set((int)PlayerData.EVENT_PARAM0_VERY_EASY + 03, ngui_events.get_data(3));
-			playerInstance.Set((int)PlayerData.EVENT_PARAM0_VERY_EASY + 04, ngui_events.get_data(4));
-			playerInstance.Set((int)PlayerData.EVENT_PARAM0_VERY_EASY + 05, ngui_events.get_data(5));
-			playerInstance.Set((int)PlayerData.EVENT_PARAM0_VERY_EASY + 06, ngui_events.get_data(6));
-			playerInstance.Set((int)PlayerData.EVENT_PARAM0_VERY_EASY + 07, ngui_events.get_data(7));
-			playerInstance.Set((int)PlayerData.EVENT_PARAM0_VERY_EASY + 08, ngui_events.get_data(8));
-			playerInstance.Set((int)PlayerData.EVENT_PARAM0_VERY_EASY + 09, ngui_events.get_data(9));
+			playerInstance.Set((int)PlayerData.DATA_KEY.EVENT_0 + 00, ngui_events.get_data(0));
+			playerInstance.Set((int)PlayerData.DATA_KEY.EVENT_0 + 01, ngui_events.get_data(1));
+			playerInstance.Set((int)PlayerData.DATA_KEY.EVENT_0 + 02, ngui_events.get_data(2));
+			playerInstance.Set((int)PlayerData.DATA_KEY.EVENT_0 + 03, ngui_events.get_data(3));
+			playerInstance.Set((int)PlayerData.DATA_KEY.EVENT_0 + 04, ngui_events.get_data(4));
+			playerInstance.Set((int)PlayerData.DATA_KEY.EVENT_0 + 05, ngui_events.get_data(5));
+			playerInstance.Set((int)PlayerData.DATA_KEY.EVENT_0 + 06, ngui_events.get_data(6));
+			playerInstance.Set((int)PlayerData.DATA_KEY.EVENT_0 + 07, ngui_events.get_data(7));
+			playerInstance.Set((int)PlayerData.DATA_KEY.EVENT_0 + 08, ngui_events.get_data(8));
+			playerInstance.Set((int)PlayerData.DATA_KEY.EVENT_0 + 09, ngui_events.get_data(9));
 
 			//*** イベントランクを記録するプログラム***
 			int count = (int)GameManager.GAME_RANK_MAX;
@@ -826,7 +827,7 @@ public class GameManager : MonoBehaviour
 			int[] rank_data = new int[5];
 			for( int i = 0; i < count; ++i )
 			{
-				id[i] =  (int)PlayerData.EVENT_PARAM0_VERY_EASY + i;
+				id[i] =  (int)PlayerData.DATA_KEY.EVENT_0 + i;
 				// Multiplying by GAME_RANK_MAX does not change whether the bit test is zero. Each
 				// column counts how many of the 10 event slots have bit i set.
 				rank_data[0] += (GameManager.GAME_RANK_MAX*(playerInstance.Get(id[i])&1)==0)?0:1;
@@ -837,22 +838,22 @@ public class GameManager : MonoBehaviour
 			}
 			for( int i = 0; i < 5; ++i )
 			{
-				playerInstance.Set((int)(PlayerData.CLEAR_EVENT_0_VERY_EASY + i), rank_data[i]);
+				playerInstance.Set((int)PlayerData.DATA_KEY.STATUS_0_EVENT + i, rank_data[i]);
 			}
 			
 		}
 		//*** スタック情報の保存 ***
 		if (preSceneName == "equip")
 		{
-			playerInstance.Set(PlayerData.EQUIP_PARAM0, ngui_equipment.get_weapon_level(0));
-			playerInstance.Set(PlayerData.EQUIP_PARAM1, ngui_equipment.get_weapon_level(1));
-			playerInstance.Set(PlayerData.EQUIP_PARAM2, ngui_equipment.get_weapon_level(2));
-			playerInstance.Set(PlayerData.EQUIP_PARAM3, ngui_equipment.get_weapon_level(3));
-			playerInstance.Set(PlayerData.EQUIP_PARAM4, ngui_equipment.get_weapon_level(4));
-			playerInstance.Set(PlayerData.EQUIP_PARAM5, ngui_equipment.get_weapon_level(5));
-			playerInstance.Set(PlayerData.EQUIP_PARAM6, ngui_equipment.get_weapon_level(6));
-			playerInstance.Set(PlayerData.EQUIP_PARAM7, ngui_equipment.get_weapon_level(7));
-			playerInstance.Set(PlayerData.EQUIP_PARAM8, ngui_equipment.get_weapon_level(8));
+			playerInstance.Set((int)PlayerData.DATA_KEY.SUB_LEVEL_0, ngui_equipment.get_weapon_level(0));
+			playerInstance.Set((int)PlayerData.DATA_KEY.SUB_LEVEL_1, ngui_equipment.get_weapon_level(1));
+			playerInstance.Set((int)PlayerData.DATA_KEY.SUB_LEVEL_2, ngui_equipment.get_weapon_level(2));
+			playerInstance.Set((int)PlayerData.DATA_KEY.SUB_LEVEL_3, ngui_equipment.get_weapon_level(3));
+			playerInstance.Set((int)PlayerData.DATA_KEY.SUB_LEVEL_4, ngui_equipment.get_weapon_level(4));
+			playerInstance.Set((int)PlayerData.DATA_KEY.SUB_LEVEL_5, ngui_equipment.get_weapon_level(5));
+			playerInstance.Set((int)PlayerData.DATA_KEY.SUB_LEVEL_6, ngui_equipment.get_weapon_level(6));
+			playerInstance.Set((int)PlayerData.DATA_KEY.SUB_LEVEL_7, ngui_equipment.get_weapon_level(7));
+			playerInstance.Set((int)PlayerData.DATA_KEY.SUB_LEVEL_8, ngui_equipment.get_weapon_level(8));
 		}
 		
 		playerInstance.Save();
@@ -1090,7 +1091,7 @@ public class GameManager : MonoBehaviour
 		}
 		else if( STAGE_NUMBER.EX_STAGE_9 <= (STAGE_NUMBER)stage && (STAGE_NUMBER)stage <= STAGE_NUMBER.EX_STAGE_11 )
 		{
-			int debugTotalExp = PlayerData.GetInstance().Get(PlayerData.TOTAL_EXP);
+			int debugTotalExp = PlayerData.GetInstance().Get((int)PlayerData.DATA_KEY.TOTAL_EXP);
 			// These use strict greater-than, while Init uses greater-or-equal. A total of exactly
 			// 2500 is therefore released by Init and not by this call, but this call only adds
 			// bits and never clears them.

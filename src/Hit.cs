@@ -3,6 +3,15 @@ using UnityEngine;
 
 public class Hit : MonoBehaviour {
 
+	// HitScreenOutAdjust の戻り値のビット
+	public enum SCREEN_OUT_FLAG
+	{
+		LEFT	= 0x0001,
+		RIGHT	= 0x0002,
+		TOP		= 0x0004,
+		BOTTOM	= 0x0008,
+	}
+
 	/* 定数定義 */
 	public const float	SCREEN_OUT_MARGIN		= 5f;					// m単位
 

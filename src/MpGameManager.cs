@@ -1,6 +1,13 @@
 using UnityEngine;
 
 public class MpGameManager : MonoBehaviour {
+
+	// MpPlayerController.InputButtonUpdate の戻り値
+	public enum SCENE_STATE
+	{
+		NONE = 0,
+		PAUSE = 1,
+	}
 	//
 	//変数、定数宣言
 	//
@@ -139,7 +146,7 @@ public class MpGameManager : MonoBehaviour {
 		}
 		Score.Init();
 		
-		sExp = PlayerData.GetInstance().Get((int)MpUserData.PARAM_TYPE.EXP);
+		sExp = PlayerData.GetInstance().Get((int)PlayerData.DATA_KEY.EXP);
 		
 		enemyDeathCount = 0;
 
@@ -381,7 +388,7 @@ public class MpGameManager : MonoBehaviour {
 	public static void GameRankUp()
 	{
         PlayerData data = PlayerData.GetInstance();
-        data.Set( (int)MpUserData.PARAM_TYPE.GAME_RANK, data.Get((int)MpUserData.PARAM_TYPE.GAME_RANK) | (1 << (sGameRank-1)) );
+        data.Set( (int)PlayerData.DATA_KEY.RANK, data.Get((int)PlayerData.DATA_KEY.RANK) | (1 << (sGameRank-1)) );
                 // 今のゲームランク＋１
 		sGameRank++;
 		if( sGameRank >= GAME_RANK_MAX)
@@ -467,8 +474,8 @@ public class MpGameManager : MonoBehaviour {
 	public static void Save()
 	{
 		PlayerData data = PlayerData.GetInstance();
-		data.Set( (int)MpUserData.PARAM_TYPE.HI_SCORE,	Score.GetHiScore() );
-		data.Set( (int)MpUserData.PARAM_TYPE.EXP,		sExp );
+		data.Set( (int)PlayerData.DATA_KEY.HI_SCORE,	Score.GetHiScore() );
+		data.Set( (int)PlayerData.DATA_KEY.EXP,		sExp );
 		data.Save();
 	}
 
@@ -492,7 +499,7 @@ public class MpGameManager : MonoBehaviour {
 
 	public static void SetControllerType(int type)
 	{
-		if( 0 <= type && type <= (int)MpPlayerController.CONTROLLER_TYPE.OTHER)
+		if( 0 <= type && type <= (int)MpPlayerController.CONTROLLER.VERTUAL_01)
 		{
 			sControllerType = type;
 		}

@@ -70,12 +70,15 @@ public class PlayerData
 		SUB_LEVEL_7,
 		SUB_LEVEL_8,
 		CONFIG_PARAM,			//コンフィグパラメータ
-		CONFIG_LEVEL,			//音量レベル
+		CONFIG_LEVEL,			//難易度 (コンフィグで選んだレベル)
 		OPEN_EVENT_DATA,		//データが開放中か
 		OPEN_EVENT_DATA_FINISHED,//2周目以降は常時開かれている状態にする
 		OPEN_WEAPON_KIND,		//開いている武器数(+1)
 		EVENT_02_FLAG,
 		EVENT_08_FLAG,
+		CONFIG_HARD,			//HARDの開放
+		CONFIG_VERY_HARD,		//VERY HARDの開放
+		WEAPON_GET,				//リザルトで知らせた武器
 		/// <summary>
 		/// Array size and file layout both come from this count, so adding or reordering keys
 		/// changes how an existing save file is read.
@@ -90,6 +93,7 @@ public class PlayerData
 		USER_NAME,		//ユーザ名
 		FB_DATA,		//フェイスブックのデータ
 		TIME_DATA,		//クラウドのデータと紐つけしたときの時間
+		USER_NO,		//ランキングのユーザ番号
 		MAX,
 	}
 
@@ -431,4 +435,7 @@ public class PlayerData
 	
 	private const string	SAVE_FILE_NAME	=	"PlayerData.dat";
 	public const int MAX_VALUE				= 9999999;
+	public const int MAX_EXP				= MAX_VALUE;
+	public const int MAX_DESTROY_DATA		= MAX_VALUE;
+	public const int MAX_TIME				= 10000 * 60;	//プレイ時間(分)の上限
 }

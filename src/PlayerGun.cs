@@ -183,9 +183,9 @@ public class PlayerGun : MonoBehaviour
 		if( eb != null )
 		{
 			int limit							= eb.GetPlayerLimit();
-			// NO_MAIN_ATTACK is a bit flag; while it is set, RequestAttack still fires the
+			// NO_MAIN is a bit flag; while it is set, RequestAttack still fires the
 			// sub-weapon but never calls the current attack slot, charge included.
-			if( ( limit & (int)EventBase.PLAYER_LIMIT.NO_MAIN_ATTACK ) != 0 )
+			if( ( limit & (int)EventPlayerController.EVENT_LIMIT.NO_MAIN ) != 0 )
 			{
 				isNoMainAttack					= true;
 			}

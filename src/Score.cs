@@ -18,7 +18,7 @@ public class Score
     {
 		score = 0;
 		PlayerData data = PlayerData.GetInstance();
-		hiScore = data.Get( PlayerData.SAVE_TYPE.HI_SCORE );
+		hiScore = data.Get( (int)PlayerData.DATA_KEY.HI_SCORE );
     }
 
     public static void AddScore(int score)

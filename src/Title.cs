@@ -67,7 +67,7 @@ public class Title : GalaxyBaseScene
 				}else{
 					GameCenterManagerAndroid tmp_object;
 					tmp_object = GameCenterManagerAndroid.GetInstance ();
-				 	tmp_object.ShowLeaderBoard(PlayerData.GetInstance().Get( PlayerData.SAVE_TYPE.ALL_SCORE ) );
+				 	tmp_object.ShowLeaderBoard(PlayerData.GetInstance().Get( (int)PlayerData.DATA_KEY.HI_SCORE ) );
 					ngui_title.reset_result();
 				}
 			}

@@ -279,7 +279,7 @@ Vector3	oldPos;
 
 	// 設定情報の読み込み
 	PlayerData pdata = PlayerData.GetInstance();
-	n = pdata.Get(PlayerData.GlobalVar.SYSTEM_PART_CONFIG);
+	n = pdata.Get((int)PlayerData.DATA_KEY.CONFIG_PARAM);
 
 	// 音量
 	sound_volume = n & PlayerData.CONFIG_SOUND_LEVEL;
@@ -306,7 +306,7 @@ Vector3	oldPos;
 	}
 
 	// 難易度
-	difficulty = pdata.Get(PlayerData.GlobalVar.GAME_LEVEL);
+	difficulty = pdata.Get((int)PlayerData.DATA_KEY.CONFIG_LEVEL);
 	Debug.Log("difficulty: " + difficulty);
 
 	// A reset_flg of 1 makes each check redraw its sprites from the loaded values, even though no
@@ -821,10 +821,10 @@ public static void update()
 			tmp += sound_volume;
 
 			// 記録する
-			pdata.Set(PlayerData.GlobalVar.SYSTEM_PART_CONFIG, tmp);
+			pdata.Set((int)PlayerData.DATA_KEY.CONFIG_PARAM, tmp);
 
 			// 難易度
-			pdata.Set(PlayerData.GlobalVar.GAME_LEVEL, difficulty);
+			pdata.Set((int)PlayerData.DATA_KEY.CONFIG_LEVEL, difficulty);
 
 			// The config word and difficulty are both written before a single Save call.
 			pdata.Save();

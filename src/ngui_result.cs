@@ -1042,8 +1042,8 @@ public class ngui_result : UnityEngine.MonoBehaviour
 		pd = PlayerData.GetInstance();
 
 		// 購入した武器フラグと表示必要な武器フラグ取得
-		int buy_weapon_flg = pd.Get(PlayerData.PlayerDataNumbers.PL_WEPONSET);
-		int got_weapon_flg = pd.Get(PlayerData.PlayerDataNumbers.PL_WEPONGET);
+		int buy_weapon_flg = pd.Get((int)PlayerData.DATA_KEY.OPEN_WEAPON_KIND);
+		int got_weapon_flg = pd.Get((int)PlayerData.DATA_KEY.WEAPON_GET);
 
 		// 獲得した武器のフラグを外す
 		buy_weapon_flg &= ~got_weapon_flg;
@@ -1068,8 +1068,8 @@ public class ngui_result : UnityEngine.MonoBehaviour
 		}
 		// Purchases are cleared and folded into the got mask before saving, so each newly opened
 		// weapon is announced on only one result screen.
-		pd.Set(PlayerData.PlayerDataNumbers.PL_WEPONSET,0);
-		pd.Set(PlayerData.PlayerDataNumbers.PL_WEPONGET,got_weapon_flg);
+		pd.Set((int)PlayerData.DATA_KEY.OPEN_WEAPON_KIND,0);
+		pd.Set((int)PlayerData.DATA_KEY.WEAPON_GET,got_weapon_flg);
 		pd.Save();
 	}
 
@@ -1093,19 +1093,19 @@ public class ngui_result : UnityEngine.MonoBehaviour
 		}
 
 		// コロニークリアチェック
-		if (GameManager.GetRecordTotalExp() <= 2500 && pd.Get(PlayerData.PlayerDataNumbers.PL_TOTALEXP) >= 2500)
+		if (GameManager.GetRecordTotalExp() <= 2500 && pd.Get((int)PlayerData.DATA_KEY.TOTAL_EXP) >= 2500)
 		{
 			twiiterfacebook_level = 0;
 			twiiterfacebook_message = "AMUSEMENT COLONY";
 			return;
 		}
-		else if (GameManager.GetRecordTotalExp() <= 5000 && pd.Get(PlayerData.PlayerDataNumbers.PL_TOTALEXP) >= 5000)
+		else if (GameManager.GetRecordTotalExp() <= 5000 && pd.Get((int)PlayerData.DATA_KEY.TOTAL_EXP) >= 5000)
 		{
 			twiiterfacebook_level = 0;
 			twiiterfacebook_message = "OCEAN COLONY";
 			return;
 		}
-		else if (GameManager.GetRecordTotalExp() <= 10000 && pd.Get(PlayerData.PlayerDataNumbers.PL_TOTALEXP) >= 10000)
+		else if (GameManager.GetRecordTotalExp() <= 10000 && pd.Get((int)PlayerData.DATA_KEY.TOTAL_EXP) >= 10000)
 		{
 			twiiterfacebook_level = 0;
 			twiiterfacebook_message = "MAGMA COLONY";

@@ -475,8 +475,8 @@ public class ngui_title : MonoBehaviour {
 	//=================================================
 	private static void message_window_init(){
 		PlayerData data = PlayerData.GetInstance();
-		int flg = data.Get(PlayerData.INDEX.RESERVED_61);
-		int check = data.Get(PlayerData.INDEX.RESERVED_62);
+		int flg = data.Get((int)PlayerData.DATA_KEY.OPEN_EVENT_DATA);
+		int check = data.Get((int)PlayerData.DATA_KEY.OPEN_EVENT_DATA_FINISHED);
 		
 		// Bits already seen (62) are masked out, so each unlock is shown once.
 		flg &= ~check;
@@ -495,8 +495,8 @@ public class ngui_title : MonoBehaviour {
 		
 		// Pending flags are cleared and the seen mask saved before any notice is shown, so a
 		// notice skipped by leaving the screen is not shown again.
-		data.Set(PlayerData.INDEX.RESERVED_61, 0);
-		data.Set(PlayerData.INDEX.RESERVED_62, check);
+		data.Set((int)PlayerData.DATA_KEY.OPEN_EVENT_DATA, 0);
+		data.Set((int)PlayerData.DATA_KEY.OPEN_EVENT_DATA_FINISHED, check);
 		
 		data.Save();
 		
@@ -583,7 +583,7 @@ public class ngui_title : MonoBehaviour {
 	private static void check_message_command(){
 		ngui_equipment.check_weapon_open();
 		ngui_events.check_event_open();
-		int score = PlayerData.GetInstance().Get(PlayerData.INDEX.SCORE);
+		int score = PlayerData.GetInstance().Get((int)PlayerData.DATA_KEY.TOTAL_EXP);
 
 		// Thresholds are strict: a score of exactly 2500 does not open the first stage.
 		if(score > 2500){

@@ -1,0 +1,9 @@
+/*
+ * Mouse button numbers for MyInput, which takes them as int.
+ */
+public static class KeyInput
+{
+	public const int LEFT = 0;
+	public const int RIGHT = 1;
+	public const int MIDDLE = 2;
+}
