@@ -52,9 +52,24 @@ public class UIPanel : MonoBehaviour
 	public Vector4 clipRange { get; set; }
 }
 
+/// <summary>Keeps its object at a side of the UI camera's view, shifted by relativeOffset (a share of the screen).</summary>
 public class UIAnchor : MonoBehaviour
 {
+	public enum Side { BottomLeft, Left, TopLeft, Top, TopRight, Right, BottomRight, Bottom, Center }
+
+	public Camera uiCamera;
+	public Side side = Side.Center;
 	public Vector2 relativeOffset;
+
+	void Update()
+	{
+		if (uiCamera == null) return;
+		float x = side == Side.BottomLeft || side == Side.Left || side == Side.TopLeft ? 0 : side == Side.Top || side == Side.Bottom || side == Side.Center ? 0.5f : 1;
+		float y = side == Side.BottomLeft || side == Side.Bottom || side == Side.BottomRight ? 0 : side == Side.Left || side == Side.Right || side == Side.Center ? 0.5f : 1;
+		Vector3 p = uiCamera.ViewportToWorldPoint(new Vector3(x + relativeOffset.x, y + relativeOffset.y, 0));
+		p.z = transform.position.z;
+		transform.position = p;
+	}
 }
 
 public class UIAtlas : MonoBehaviour

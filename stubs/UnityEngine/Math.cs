@@ -308,7 +308,8 @@ namespace UnityEngine
 	{
 		static System.Random rng = new System.Random(0);
 
-		public static int seed { set { rng = new System.Random(value); } }
+		/// <summary>A seed the game sets is replaced by the Player's, so a run repeats.</summary>
+		public static int seed { set { rng = new System.Random(Host.FixedSeed ?? value); } }
 		internal static void Reset(int value) { rng = new System.Random(value); }
 
 		public static float Range(float min, float max) { return min + (float)rng.NextDouble() * (max - min); }

@@ -50,6 +50,11 @@ namespace UnityEngine
 			return t.position + t.rotation * local;
 		}
 
+		public Vector3 ViewportToWorldPoint(Vector3 v)
+		{
+			return ScreenToWorldPoint(new Vector3(v.x * Screen.width, v.y * Screen.height, v.z));
+		}
+
 		/// <summary>World to screen pixels; z is the distance in front of the camera.</summary>
 		public Vector3 WorldToScreenPoint(Vector3 w)
 		{
@@ -167,9 +172,11 @@ namespace UnityEngine
 		public float volume = 1;
 		public bool loop;
 		public bool isPlaying { get; private set; }
+		/// <summary>The clip of the last PlayOneShot.</summary>
+		public AudioClip lastOneShot;
 		public void Play() { isPlaying = clip != null; }
 		public void Stop() { isPlaying = false; }
-		public void PlayOneShot(AudioClip c) { }
+		public void PlayOneShot(AudioClip c) { lastOneShot = c; }
 		public static void PlayClipAtPoint(AudioClip c, Vector3 position, float volume) { }
 	}
 

@@ -162,7 +162,16 @@ namespace UnityEngine
 
 	public static class SystemInfo
 	{
-		public static string deviceUniqueIdentifier { get { return "player-" + Math.Abs(Host.DataPath.GetHashCode()).ToString("x"); } }
+		/// <summary>One id per data folder, the same on every start.</summary>
+		public static string deviceUniqueIdentifier
+		{
+			get
+			{
+				uint h = 2166136261;
+				foreach (char c in Host.DataPath) h = (h ^ c) * 16777619;
+				return "player-" + h.ToString("x8");
+			}
+		}
 	}
 
 	/// <summary>Layer names and numbers come from the Player's settings.</summary>
