@@ -8,8 +8,26 @@ using Object = UnityEngine.Object;
 
 namespace GamePlayer
 {
-	public static class Assets
+	public static partial class Assets
 	{
+		// Each area's file adds its prefabs.
+		static Assets()
+		{
+			AddMenuAssets();
+			AddPlayAssets();
+			AddWeaponAssets();
+			AddBossAssets();
+			AddEventAssets();
+			AddOtherAssets();
+		}
+
+		static partial void AddMenuAssets();
+		static partial void AddPlayAssets();
+		static partial void AddWeaponAssets();
+		static partial void AddBossAssets();
+		static partial void AddEventAssets();
+		static partial void AddOtherAssets();
+
 		public static readonly Dictionary<string, Func<Object>> Table = new Dictionary<string, Func<Object>>
 		{
 			{ "Prefab/Other/Sound", Sound },

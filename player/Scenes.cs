@@ -7,13 +7,27 @@ using static GamePlayer.SceneKit;
 
 namespace GamePlayer
 {
-	public static class Scenes
+	public static partial class Scenes
 	{
 		public static readonly Dictionary<string, Action> Table = new Dictionary<string, Action>
 		{
 			{ "logo", Logo },
 			{ "title", Title },
 		};
+
+		// Each area's file adds its scenes.
+		static Scenes()
+		{
+			AddMenuScenes();
+			AddPlayScenes();
+			AddEventScenes();
+			AddOtherScenes();
+		}
+
+		static partial void AddMenuScenes();
+		static partial void AddPlayScenes();
+		static partial void AddEventScenes();
+		static partial void AddOtherScenes();
 
 		public static bool Build(string name)
 		{
