@@ -1,8 +1,10 @@
 // Stand-in for the game's own server (http://games.example/...): a small HTTP server on 127.0.0.1 at a free
 // port, asked as a proxy. User register hands out the next user id, score register keeps the scores, and every
-// other address answers a blank image.
+// other address answers a blank image. A request that turns the proxy off (the score upload sets Proxy = null)
+// still reaches it: the server's host name is routed here, as a hosts entry would.
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -12,8 +14,11 @@ using System.Threading;
 
 namespace GamePlayer
 {
-	public sealed class WebStandIn : IDisposable
+	public sealed class WebStandIn : IDisposable, IObserver<DiagnosticListener>, IObserver<KeyValuePair<string, object>>
 	{
+		public const string ServerHost = "games.example";
+		readonly List<IDisposable> routes = new List<IDisposable>();
+
 		public sealed class Score
 		{
 			public string LeaderboardId;
@@ -38,7 +43,28 @@ namespace GamePlayer
 			Port = ((IPEndPoint)listener.LocalEndpoint).Port;
 			thread = new Thread(Serve) { IsBackground = true, Name = "web stand-in" };
 			thread.Start();
+			routes.Add(DiagnosticListener.AllListeners.Subscribe(this));
 		}
+
+		// The HTTP stack announces each request before it connects: one for the server's host goes to this port.
+		void IObserver<DiagnosticListener>.OnNext(DiagnosticListener listener)
+		{
+			if (listener.Name == "HttpHandlerDiagnosticListener") lock (routes) routes.Add(listener.Subscribe(this));
+		}
+
+		void IObserver<KeyValuePair<string, object>>.OnNext(KeyValuePair<string, object> e)
+		{
+			if (e.Key != "System.Net.Http.HttpRequestOut.Start" || e.Value == null) return;
+			System.Net.Http.HttpRequestMessage request = e.Value.GetType().GetProperty("Request").GetValue(e.Value) as System.Net.Http.HttpRequestMessage;
+			if (request == null || request.RequestUri.Host != ServerHost) return;
+			request.Headers.Host = ServerHost;
+			request.RequestUri = new UriBuilder(request.RequestUri) { Host = "127.0.0.1", Port = Port }.Uri;
+		}
+
+		void IObserver<DiagnosticListener>.OnError(Exception e) { }
+		void IObserver<DiagnosticListener>.OnCompleted() { }
+		void IObserver<KeyValuePair<string, object>>.OnError(Exception e) { }
+		void IObserver<KeyValuePair<string, object>>.OnCompleted() { }
 
 		public string[] RequestLog { get { lock (gate) return Requests.ToArray(); } }
 		public Score[] ScoreList { get { lock (gate) return Scores.ToArray(); } }
@@ -76,8 +102,10 @@ namespace GamePlayer
 			string[] parts = requestLine.Split(' ');
 			string method = parts[0];
 			string target = parts.Length > 1 ? parts[1] : "/";
-			string path = target.StartsWith("/") ? target : new Uri(target).AbsolutePath;
-			lock (gate) Requests.Add(method + " " + target);
+			string path = target.StartsWith("/") ? target : new Uri(target).PathAndQuery;
+			string host;
+			if (!headers.TryGetValue("Host", out host)) host = new Uri(target).Authority;
+			lock (gate) Requests.Add(method + " http://" + host + path);
 
 			if (method == "GET" && path.StartsWith("/api/TmpUserRegister"))
 			{
@@ -139,6 +167,7 @@ namespace GamePlayer
 
 		public void Dispose()
 		{
+			lock (routes) foreach (IDisposable r in routes) r.Dispose();
 			listener.Stop();
 		}
 	}
