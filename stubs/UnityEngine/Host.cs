@@ -339,16 +339,20 @@ namespace UnityEngine
 				object y = top.Current;
 				co.waitFor = null;
 				if (y is IEnumerator) { co.stack.Push((IEnumerator)y); continue; }
+				if (y is Coroutine && ((Coroutine)y).done) continue;
 				if (y is WaitForSeconds) co.resumeAt = Time.time + ((WaitForSeconds)y).seconds;
 				else co.resumeAt = -1;
 				co.waitFor = y;
+				co.yieldFrame = Time.frameCount;
 				break;
 			}
 			if (co.done) co.owner.coroutines.Remove(co);
 		}
 
+		// A coroutine goes on no earlier than the frame after the one it waited in.
 		static bool Ready(Coroutine co)
 		{
+			if (co.yieldFrame >= Time.frameCount) return false;
 			object w = co.waitFor;
 			if (w is WaitForSeconds) return Time.time >= co.resumeAt;
 			if (w is Coroutine) return ((Coroutine)w).done;

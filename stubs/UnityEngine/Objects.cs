@@ -257,6 +257,7 @@ namespace UnityEngine
 		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		internal object waitFor;
 		internal float resumeAt;
+		internal int yieldFrame;
 		internal bool done;
 	}
 
