@@ -60,7 +60,7 @@ public class GameCenterManagerAndroid : MonoBehaviour {
 	{
 		string url = LEADER_BOARD_URL;
 
-		string userId = PlayerData.GetInstance().GetUser( (int)PlayerData.USER_DATA_KEY.USER_NO );
+		string userId = PlayerData.GetInstance().GetUser( (int)PlayerData.USER_DATA_KEY.USER_NAME );
 		if( userId != null && userId.Length != 0 ) {
 			url = url + "user" + userId + "/";
 		}
@@ -74,7 +74,7 @@ public class GameCenterManagerAndroid : MonoBehaviour {
 	public void ShowLeaderBoard(int rank)
 	{
 		string url = LEADER_BOARD_URL + LEADER_BOARD_ID;
-		string userId = PlayerData.GetInstance().GetUser( (int)PlayerData.USER_DATA_KEY.USER_NO );
+		string userId = PlayerData.GetInstance().GetUser( (int)PlayerData.USER_DATA_KEY.USER_NAME );
 
 		switch( rank )
 		{
@@ -229,7 +229,7 @@ public class GameCenterManagerAndroid : MonoBehaviour {
 			string userId = json.GetField( "tmpUserId" ).ToString();
 			userId = userId.Substring( 1, userId.Length - 2 );
 			player.SetUser( (int)PlayerData.USER_DATA_KEY.USER_ID, userId );
-			player.SetUser( (int)PlayerData.USER_DATA_KEY.USER_NO, json.GetField( "tmpUserNumber" ).ToString() );
+			player.SetUser( (int)PlayerData.USER_DATA_KEY.USER_NAME, json.GetField( "tmpUserNumber" ).ToString() );
 			player.SetUser( (int)PlayerData.USER_DATA_KEY.REGISTER, "true");
 
 			reader.Close();

@@ -93,7 +93,6 @@ public class PlayerData
 		USER_NAME,		//ユーザ名
 		FB_DATA,		//フェイスブックのデータ
 		TIME_DATA,		//クラウドのデータと紐つけしたときの時間
-		USER_NO,		//ランキングのユーザ番号
 		MAX,
 	}
 

@@ -868,7 +868,7 @@ public class ngui_status : MonoBehaviour
 	
 	private static void set_username()
 	{
-		string _num = PlayerData.GetInstance().GetUser( (int)PlayerData.USER_DATA_KEY.USER_NO ) ;
+		string _num = PlayerData.GetInstance().GetUser( 2 ) ;
 		int score = 0 ;
 		if( _num != null)
 		{

@@ -31,7 +31,7 @@ namespace Game.Tests
 					Assert.Equal(PlayerData.CONFIG_DEFAULT_PARAM, pd.Get((int)PlayerData.DATA_KEY.CONFIG_PARAM));
 					Assert.Equal("true", pd.GetUser((int)PlayerData.USER_DATA_KEY.REGISTER));
 					Assert.Equal("tmp-user-1", pd.GetUser((int)PlayerData.USER_DATA_KEY.USER_ID));
-					Assert.Equal("1", pd.GetUser((int)PlayerData.USER_DATA_KEY.USER_NO));
+					Assert.Equal("1", pd.GetUser((int)PlayerData.USER_DATA_KEY.USER_NAME));
 					Assert.Empty(r.S.Web.RequestLog);
 				}
 			}, data);
