@@ -19,6 +19,7 @@ namespace GamePlayer
 			AddBossAssets();
 			AddEventAssets();
 			AddOtherAssets();
+			AddStoreAssets();
 		}
 
 		static partial void AddMenuAssets();
@@ -27,6 +28,7 @@ namespace GamePlayer
 		static partial void AddBossAssets();
 		static partial void AddEventAssets();
 		static partial void AddOtherAssets();
+		static partial void AddStoreAssets();
 
 		public static readonly Dictionary<string, Func<Object>> Table = new Dictionary<string, Func<Object>>
 		{

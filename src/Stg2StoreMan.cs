@@ -30,6 +30,7 @@ public class Stg2StoreMan : MonoSingleton<Stg2StoreMan> {
 	void Awake() {
 		m_RestoreList = new List<string>();
 		DontDestroyOnLoad( gameObject );
+		gameObject.AddComponent<StoreManagerLoader>();
 	}
 
 	void Update() {
