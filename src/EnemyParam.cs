@@ -1,5 +1,11 @@
 /*
- * Enemy type ids: the index of a type's prefab in EnemyGroup.enemyPrefab.
+ * Enemy type ids. The first fourteen are the kinds of small enemy in their prefab order in
+ * EnemyGroup.enemyPrefab; the event tables (Event01/02) use them as formation numbers. GOAST, the
+ * goast prefab, is also the goast's own move (Enemy.MOVE_PATTERN.FORMATION, as EnemyGroup15/16
+ * move it), which EnemyGroupBoss06/07 hand to their enemy. The BOSS names are the moves the
+ * mid-boss and boss formations hand to their enemies: looping ones for the formations whose
+ * enemies time out (ids 17-19, see Enemy.MoveUpdate) and for the bosses, and a single pass for
+ * EnemyGroupMiddle03/04 ("Type02の動き"), whose routes lead off the screen.
  */
 public class EnemyParam
 {
@@ -19,12 +25,12 @@ public class EnemyParam
 		LB_LINE_0301,
 		LB_CIRCLE_0302,
 		GOAST,
-		BOSS_01,
-		BOSS_02,
-		BOSS_03,
-		BOSS_04,
-		BOSS_05,
-		BOSS_06,
-		BOSS_07,
+		BOSS_01 = Enemy.MOVE_PATTERN.LINEAR_LOOP,		// 一列を往復
+		BOSS_02 = Enemy.MOVE_PATTERN.BOSS,				// 経路を一度通る
+		BOSS_03 = Enemy.MOVE_PATTERN.CIRCLE_LOOP,		// 経路の3点目を中心に回る
+		BOSS_04 = Enemy.MOVE_PATTERN.COS_LOOP,			// 8の字
+		BOSS_05 = Enemy.MOVE_PATTERN.COS_LOOP,
+		BOSS_06 = Enemy.MOVE_PATTERN.LINEAR_LOOP,
+		BOSS_07 = BOSS_02,
 	}
 }
