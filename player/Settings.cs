@@ -1,6 +1,6 @@
 // The Player's settings, as a Unity project holds them: screen size, system language, layer names and
 // numbers, and the layer pairs that don't touch (GUI layers touch nothing; the invulnerable "Water" layer
-// doesn't touch enemies and their bullets).
+// doesn't touch enemies and their bullets; bullets, on Default, pass each other).
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -31,6 +31,7 @@ namespace GamePlayer
 			}
 			Physics.IgnoreLayerCollision(Layers["Water"], Layers["Enemy"]);
 			Physics.IgnoreLayerCollision(Layers["Water"], Layers["Default"]);
+			Physics.IgnoreLayerCollision(Layers["Default"], Layers["Default"]);
 		}
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for the NGUI 2.x widgets the game builds its screens from (UIWidget, UISprite, UIPanel, UIAnchor,
+// Stand-in for the NGUI 2.x widgets the game builds its screens from (UIWidget, UISprite, UIPanel, UIAnchor, UICamera,
 // UIAtlas) and the UIRoot scaling helper NGUIUtilScalableUIRoot. Nothing is drawn: the atlases are blank, every
 // sprite of an atlas has the one size the Player's table gives it, and the Player prints the visible sprites.
 using UnityEngine;
@@ -95,3 +95,6 @@ public class UIAtlas : MonoBehaviour
 }
 
 public class NGUIUtilScalableUIRoot : MonoBehaviour { }
+
+/// <summary>NGUI's event script, which a scene puts on each UI camera; the game only stops and restarts it with the rest.</summary>
+public class UICamera : MonoBehaviour { }

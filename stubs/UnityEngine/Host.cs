@@ -564,6 +564,8 @@ namespace UnityEngine
 			List<GameObject> made = objects.GetRange(first, objects.Count - first);
 			foreach (GameObject go in made)
 				if (!go.destroyed && go.tr.parentTr == null) Refresh(go);
+			// The load ends a frame: what its Awakes destroyed goes before the first Update.
+			ProcessDestroys();
 		}
 
 		// ---- the frame ----

@@ -1,7 +1,8 @@
 // Stand-in for Unity's physics: colliders as world shapes (boxes and spheres; capsules and character
 // controllers as their boxes), Rigidbody velocity and CharacterController.Move move objects, trigger messages
 // each frame for overlapping pairs where one side has a Rigidbody or CharacterController, minus the layer pairs
-// Physics.IgnoreLayerCollision turned off, and OverlapSphere.
+// Physics.IgnoreLayerCollision turned off, and OverlapSphere. As in Unity, a pair sends trigger messages only
+// when one of its colliders is a trigger.
 using System;
 using System.Collections.Generic;
 
@@ -276,7 +277,7 @@ namespace UnityEngine
 			foreach (Collider a in bodies)
 				foreach (Collider b in live)
 				{
-					if (a == b || a.gameObject == b.gameObject) continue;
+					if (a == b || a.gameObject == b.gameObject || !(a.isTrigger || b.isTrigger)) continue;
 					if (b.IsBody && a.GetInstanceID() > b.GetInstanceID()) continue;
 					if (a.attachedRigidbody != null && a.attachedRigidbody == b.attachedRigidbody) continue;
 					if (GetIgnoreLayerCollision(a.gameObject.layer, b.gameObject.layer)) continue;
