@@ -60,7 +60,7 @@ namespace GamePlayer
 			ItemGenerator items = Add<ItemGenerator>(Obj("ItemGenerator"));
 			items.itemBoxPrefab = Prefab("play/ItemBox");
 			items.itemPrefab = new[] { Prefab("play/Item0"), Prefab("play/Item1"), Prefab("play/Item2"), Prefab("play/Item3") };
-			items.createWait = 10;
+			items.createWait = 6;
 
 			GameObject colony = Obj("Colony ", (Transform)null, 0, -20, 0);
 			for (int i = 1; i <= 5; i++)

@@ -16,6 +16,7 @@ public class PauseMenu : MonoBehaviour
 		Time.timeScale = 0;
 	}
 
+	// The menu answers once: a scene change stops the HUD, so its last choice would stay.
 	void Update()
 	{
 		if( ngui_interface.press_menu_resume() )
@@ -26,10 +27,12 @@ public class PauseMenu : MonoBehaviour
 		{
 			GameManager.SetRestartFlag();
 			GameManager.ChangeScene( SceneManager.GetActiveScene().name );
+			enabled = false;
 		}
 		else if( ngui_interface.press_button_title() )
 		{
 			GameManager.ChangeScene( GameManager.GetEventClass() == null ? "title" : "eventselect" );
+			enabled = false;
 		}
 	}
 
