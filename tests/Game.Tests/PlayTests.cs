@@ -209,6 +209,8 @@ namespace Game.Tests
 						if (stage == 8) Assert.Equal(Enumerable.Range(EnemyGenerator.GROUP_BOSS, 8), rows.Take(8).Select(row => row[1]));
 					}
 					Assert.All(used, Assert.True);
+					// EnemyGroup15/16 index a ten-entry speed table with their type.
+					Assert.All(new[] { 15, 16 }, g => Assert.InRange(EnemyGenerator.TYPE_TABLE[g], 0, 9));
 					// The mid-boss and boss formations hand EnemyParam.TYPE values to Enemy as moves.
 					Assert.All(new[] { "BOSS_01", "BOSS_02", "BOSS_03", "BOSS_04", "BOSS_05", "BOSS_06", "BOSS_07", "GOAST" },
 						n => Assert.True((int)System.Enum.Parse(typeof(EnemyParam.TYPE), n) < (int)Enemy.MOVE_PATTERN.MAX));
