@@ -20,6 +20,7 @@ namespace GamePlayer
 			AddEventAssets();
 			AddOtherAssets();
 			AddStoreAssets();
+			AddFlowAssets();
 		}
 
 		static partial void AddMenuAssets();
@@ -29,6 +30,7 @@ namespace GamePlayer
 		static partial void AddEventAssets();
 		static partial void AddOtherAssets();
 		static partial void AddStoreAssets();
+		static partial void AddFlowAssets();
 
 		public static readonly Dictionary<string, Func<Object>> Table = new Dictionary<string, Func<Object>>
 		{
