@@ -7,6 +7,7 @@ public class GlobalScriptMan : MonoBehaviour {
     private void Awake()
     {
         m_MpUserData = GetComponent<MpUserData>();
+        DontDestroyOnLoad(this);
 	}
 
     public MpUserData GetMpUserData()

@@ -43,6 +43,7 @@ public class MultiPlayScene : GalaxyBaseScene
 		
 		// プレイヤーオブジェクト
 		playerObject = GameObject.Find ("Player_1");
+		MpGameManager.SetNowScene( gameObject );
 		MpGameManager.Init (playerObject);
 		
 		// シーケンス
