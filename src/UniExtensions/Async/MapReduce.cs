@@ -1,7 +1,7 @@
 /*
  * Runs queued actions on a fixed pool of threads that all read from one shared ring buffer.
  * Enqueue writes actions, Execute wakes every worker and can spin until the buffer is empty, and
- * Dispose aborts the threads.
+ * Dispose interrupts the threads, which ends each worker at its next wait.
  */
 using UnityEngine;
 using UniExtensions.Collections;
@@ -76,10 +76,10 @@ namespace UniExtensions.Async{
 	    
 	    public void Dispose() {
 	        
-	        // abort thread 
+	        // end thread (Thread.Abort is not supported on .NET)
 	        foreach (var worker in workers) {
 	            
-	                worker.thread.Abort();
+	                worker.thread.Interrupt();
 	        }
 	    }
 	    
