@@ -1,5 +1,5 @@
 // The Player's prefabs and textures for the scenes no route reaches: the multiplayer game's HUD atlas, its
-// controller textures, the start flash and the ships' shot.
+// controller textures, the start flash and the ships' shots.
 using UnityEngine;
 using static GamePlayer.SceneKit;
 

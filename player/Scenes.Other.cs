@@ -38,7 +38,8 @@ namespace GamePlayer
 		}
 
 		/// <summary>A multiplayer ship: MpPlayerController over the three ships "0".."2" (main shot, charge shot and its
-		/// glow) and the robots "3".."5" (reached only through the HUD buttons, which this game never reads).</summary>
+		/// glow), and the robots "3".."5" as bare objects: the robot form, reached by the HUD's formation button, is
+		/// not built here.</summary>
 		static void MpShip(string name, float x, GameObject[] shots)
 		{
 			GameObject player = Obj(name, (Transform)null, x, 0, -20);
