@@ -103,9 +103,11 @@ namespace GamePlayer
 			string method = parts[0];
 			string target = parts.Length > 1 ? parts[1] : "/";
 			string path = target.StartsWith("/") ? target : new Uri(target).PathAndQuery;
+			// Logged under the address the game asked for, also where its host name was routed here.
 			string host;
-			if (!headers.TryGetValue("Host", out host)) host = new Uri(target).Authority;
-			lock (gate) Requests.Add(method + " http://" + host + path);
+			bool routed = target.StartsWith("/") || new Uri(target).IsLoopback;
+			string url = routed && headers.TryGetValue("Host", out host) ? "http://" + host + path : target;
+			lock (gate) Requests.Add(method + " " + url);
 
 			if (method == "GET" && path.StartsWith("/api/TmpUserRegister"))
 			{
