@@ -615,6 +615,7 @@ namespace UnityEngine
 			CallAll("Update");
 			StepCoroutines();
 			Animation.StepAll();
+			ParticleEmitter.StepAll();
 			CallAll("LateUpdate");
 			GUI.BeginFrame();
 			CallAll("OnGUI");

@@ -176,7 +176,7 @@ namespace UnityEngine
 			return ignored.Contains(Math.Min(layer1, layer2) * 64 + Math.Max(layer1, layer2));
 		}
 
-		static List<Collider> Live()
+		internal static List<Collider> Live()
 		{
 			List<Collider> list = new List<Collider>();
 			foreach (GameObject go in Host.Objects)
@@ -199,7 +199,7 @@ namespace UnityEngine
 			return hits.ToArray();
 		}
 
-		static bool SphereHits(Collider c, Vector3 p, float r)
+		internal static bool SphereHits(Collider c, Vector3 p, float r)
 		{
 			Vector3 center = c.WorldCenter;
 			if (c.IsSphere) return (center - p).magnitude <= r + c.WorldRadius;

@@ -1,6 +1,7 @@
-// Stand-in for what Unity draws and plays: cameras with real screen/world math, and plain-field renderers,
-// materials, textures, lights, particles and audio (nothing is drawn or heard). GUI calls are recorded
-// for the Player's screen print; GUI.Button is true on the frame a tap ends inside it.
+// Stand-in for what Unity draws and plays: cameras with real screen/world math, plain-field renderers,
+// materials, textures, lights and audio (nothing is drawn or heard), and legacy particles that move and
+// collide. GUI calls are recorded for the Player's screen print; GUI.Button is true on the frame a tap ends
+// inside it.
 using System;
 using System.Collections.Generic;
 
@@ -140,17 +141,92 @@ namespace UnityEngine
 
 	public class LineRenderer : Renderer { }
 
+	// Legacy particles. The emitter sends out particles (emission a second, energy = life in seconds, world
+	// velocity plus the local velocity turned with the object); the animator pushes them with its force and,
+	// with autodestruct, destroys the object once its particles are gone and it emits no more; a
+	// WorldParticleCollider ends a particle that enters a collider of its layers and sends
+	// OnParticleCollision(that object) to the scripts of both objects.
 	public class ParticleEmitter : Component
 	{
 		public bool emit = true;
 		public Vector3 worldVelocity;
+		public Vector3 localVelocity;
+		public float minEmission, maxEmission;
+		public float minEnergy = 1, maxEnergy = 1;
+		public float minSize = 0.1f, maxSize = 0.1f;
 		public bool enabled = true;
+		List<Particle> particles = new List<Particle>();
+		float due;
+		bool emitted;
+
+		struct Particle { public Vector3 position, velocity; public float energy; }
+
+		public int particleCount { get { return particles.Count; } }
+
+		internal override void CopyFrom(Component src) { particles = new List<Particle>(); due = 0; emitted = false; }
+
+		internal static void StepAll()
+		{
+			if (Time.deltaTime <= 0) return;
+			foreach (Object o in Object.FindObjectsOfType(typeof(ParticleEmitter)))
+			{
+				ParticleEmitter e = (ParticleEmitter)o;
+				if (e.enabled && !e.destroyed) e.Step(Time.deltaTime);
+			}
+		}
+
+		void Step(float dt)
+		{
+			ParticleAnimator anim = GetComponent<ParticleAnimator>();
+			WorldParticleCollider hit = GetComponent<WorldParticleCollider>();
+			if (emit)
+			{
+				for (due += (minEmission + maxEmission) * 0.5f * dt; due >= 1; due--)
+				{
+					Particle p = new Particle();
+					p.position = transform.position;
+					p.velocity = worldVelocity + transform.rotation * localVelocity;
+					p.energy = (minEnergy + maxEnergy) * 0.5f;
+					particles.Add(p);
+					emitted = true;
+				}
+			}
+			List<Collider> colliders = hit == null ? null : Physics.Live().FindAll(c => (hit.collidesWith & (1 << c.gameObject.layer)) != 0);
+			for (int i = particles.Count - 1; i >= 0; i--)
+			{
+				Particle p = particles[i];
+				if (anim != null) p.velocity += anim.force * dt;
+				p.position += p.velocity * dt;
+				p.energy -= dt;
+				Collider c = colliders == null ? null : colliders.Find(col => !col.destroyed && Physics.SphereHits(col, p.position, (minSize + maxSize) * 0.25f));
+				if (p.energy <= 0 || c != null) particles.RemoveAt(i); else particles[i] = p;
+				if (c != null && hit.sendCollisionMessage)
+				{
+					Deliver(gameObject, c.gameObject);
+					Deliver(c.gameObject, gameObject);
+				}
+			}
+			if (anim != null && anim.autodestruct && emitted && !emit && particles.Count == 0) Object.Destroy(gameObject);
+		}
+
+		static void Deliver(GameObject go, GameObject other)
+		{
+			if (go.destroyed || !go.activeInHierarchy) return;
+			foreach (Component c in go.components.ToArray())
+				if (c is MonoBehaviour && !c.destroyed) Host.Call(c, "OnParticleCollision", other, true);
+		}
 	}
 
 	public class ParticleAnimator : Component
 	{
 		public Vector3 force;
 		public bool autodestruct;
+	}
+
+	public class WorldParticleCollider : Component
+	{
+		public int collidesWith = -1;
+		public bool sendCollisionMessage;
 	}
 
 	public class ParticleRenderer : Renderer { }
