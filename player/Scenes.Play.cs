@@ -107,7 +107,8 @@ namespace GamePlayer
 				}
 				gun.mainPrefab = Prefab("play/Valcan");
 				gun.mainVelocity = 40;
-				gun.chargePrefab = Prefab("play/ChargeShot");
+				gun.chargePrefab = Prefab(i < 3 ? "play/ChargeShot" : "play/ChargeRoboShot0" + (i - 2));
+				gun.chargeVelocity = 30;
 				gun.chargeEffectPrefab = Prefab("play/ChargeEffect");
 				Add<PlayerOption>(ship);
 				PlayerLifeController life = Add<PlayerLifeController>(ship);

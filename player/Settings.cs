@@ -1,6 +1,7 @@
 // The Player's settings, as a Unity project holds them: screen size, system language, layer names and
 // numbers, and the layer pairs that don't touch (GUI layers touch nothing; the invulnerable "Water" layer
-// doesn't touch enemies and their bullets; bullets, on Default, pass each other).
+// doesn't touch enemies and their bullets; bullets, on Default, pass each other; the ships and the player's
+// attacks on the Player layer don't touch each other).
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -32,6 +33,8 @@ namespace GamePlayer
 			Physics.IgnoreLayerCollision(Layers["Water"], Layers["Enemy"]);
 			Physics.IgnoreLayerCollision(Layers["Water"], Layers["Default"]);
 			Physics.IgnoreLayerCollision(Layers["Default"], Layers["Default"]);
+			Physics.IgnoreLayerCollision(Layers["Player"], Layers["Player"]);
+			Physics.IgnoreLayerCollision(Layers["Player"], Layers["Water"]);
 		}
 	}
 }
