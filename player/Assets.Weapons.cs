@@ -1,7 +1,8 @@
 // The weapons' prefabs: the nine sub-weapons that PlayerGun loads from SpecialShot/ (RippleLaser carries
 // RingLaser), with the parts their inspector fields hold under "weapon/"; the robot guns' charge shots under
 // "play/" beside the ship's; the bomb and its effect; the formation change and the ship models it moves.
-// A lasting player attack that must meet enemy bullets or would touch its own ship is on the Player layer.
+// The hammer, which breaks enemy bullets, and the robot's homing shot, which any touch ends, are on the Player
+// layer: they meet enemy bullets and pass the ships.
 using UnityEngine;
 using static GamePlayer.SceneKit;
 
