@@ -37,9 +37,8 @@ namespace GamePlayer
 			scene.pausePrefab = Host.BuildAsset(() => Obj("Pause"));
 		}
 
-		/// <summary>A multiplayer ship: MpPlayerController over the three ships "0".."2" (main shot, charge shot and its
-		/// glow), and the robots "3".."5" as bare objects: the robot form, reached by the HUD's formation button, is
-		/// not built here.</summary>
+		/// <summary>A multiplayer ship: MpPlayerController over the three ships "0".."2" and the three robots "3".."5"
+		/// (main shot, charge shot and its glow; the robots with the play scene's robot body).</summary>
 		static void MpShip(string name, float x, GameObject[] shots)
 		{
 			GameObject player = Obj(name, (Transform)null, x, 0, -20);
@@ -49,7 +48,7 @@ namespace GamePlayer
 			{
 				GameObject c = Obj(i.ToString(), player);
 				children[i] = c;
-				if (i >= 3) continue;
+				if (i >= 3) RobotBody(c, i);
 				Add<BoxCollider>(c);
 				Add<MeshRenderer>(c);
 				PlayerGun gun = Add<PlayerGun>(c);

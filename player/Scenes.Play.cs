@@ -78,7 +78,13 @@ namespace GamePlayer
 			PlayerController pc = (PlayerController)player.AddComponent(controller);
 			pc.fadePrefab = Prefab("FadePrefab");
 			pc.charaMoveVelocity = new float[] { 0.002f, 0.002f, 0.002f, 0.002f, 0.002f, 0.002f };
-			pc.childObject = new GameObject[6];
+			pc.childObject = ShipChildren(player, pc.fadePrefab);
+		}
+
+		/// <summary>The three ships "0".."2" and the three robots "3".."5" under a player object.</summary>
+		public static GameObject[] ShipChildren(GameObject player, GameObject fadePrefab)
+		{
+			GameObject[] children = new GameObject[6];
 			for (int i = 0; i < 6; i++)
 			{
 				GameObject ship = Layered(Tagged(Obj(i.ToString(), player), "Player"), "Player");
@@ -95,13 +101,7 @@ namespace GamePlayer
 				}
 				else
 				{
-					Animation anim = Add<Animation>(ship);
-					anim.AddClip(new AnimationClip("Take 001", 130), "Take 001");
-					Transform t = Obj("body", ship).transform;
-					Add<MeshRenderer>(t.gameObject).sharedMaterial = Asset<Material>("robo_0" + (i - 2));
-					foreach (string part in new[] { "right_kata", "right_arm", "right_forearm", "right_hand", "w_r_sword_bomb_02" })
-						t = Obj(part, t).transform;
-					Add<TrailRenderer>(t.gameObject).enabled = false;
+					RobotBody(ship, i);
 					gun = (PlayerGun)ship.AddComponent(i == 3 ? typeof(PlayerRoboGun01) : i == 4 ? typeof(PlayerRoboGun02) : typeof(PlayerRoboGun03));
 					gun.mainRoboPrefab = new[] { Prefab("play/Valcan"), Prefab("play/Valcan"), Prefab("play/Valcan") };
 				}
@@ -112,10 +112,23 @@ namespace GamePlayer
 				gun.chargeEffectPrefab = Prefab("play/ChargeEffect");
 				Add<PlayerOption>(ship);
 				PlayerLifeController life = Add<PlayerLifeController>(ship);
-				life.fadePrefab = pc.fadePrefab;
+				life.fadePrefab = fadePrefab;
 				life.playerType = i % 3;
-				pc.childObject[i] = ship;
+				children[i] = ship;
 			}
+			return children;
+		}
+
+		/// <summary>What PlayerGun looks up on a robot ("3".."5"): its Animation, its body and the sword's trail.</summary>
+		public static void RobotBody(GameObject ship, int i)
+		{
+			Animation anim = Add<Animation>(ship);
+			anim.AddClip(new AnimationClip("Take 001", 130), "Take 001");
+			Transform t = Obj("body", ship).transform;
+			Add<MeshRenderer>(t.gameObject).sharedMaterial = Asset<Material>("robo_0" + (i - 2));
+			foreach (string part in new[] { "right_kata", "right_arm", "right_forearm", "right_hand", "w_r_sword_bomb_02" })
+				t = Obj(part, t).transform;
+			Add<TrailRenderer>(t.gameObject).enabled = false;
 		}
 	}
 }
