@@ -25,6 +25,9 @@ namespace UnityEngine
 
 		internal static bool buildingAssets;
 		static int suspended;
+		// Copies an Instantiate is still waking, parent first: a change to one of them made in an earlier Awake
+		// leaves its Awake to that pass, as in Unity.
+		static readonly HashSet<GameObject> awaiting = new HashSet<GameObject>();
 		static readonly List<GameObject> objects = new List<GameObject>();
 		static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
 		static readonly List<MonoBehaviour> pendingStarts = new List<MonoBehaviour>();
@@ -49,6 +52,7 @@ namespace UnityEngine
 			activeScene = "";
 			QuitRequested = false;
 			suspended = 0;
+			awaiting.Clear();
 			buildingAssets = false;
 			Time.Reset();
 			Input.Reset();
@@ -152,13 +156,14 @@ namespace UnityEngine
 				MonoBehaviour mb = c as MonoBehaviour;
 				if (mb != null && !mb.registered) { mb.registered = true; behaviours.Add(mb); }
 			}
-			if (suspended > 0) return;
+			if (suspended > 0 || awaiting.Contains(go)) return;
 			RefreshTree(go.tr);
 		}
 
 		static void RefreshTree(Transform t)
 		{
 			GameObject go = t.go;
+			awaiting.Remove(go);
 			foreach (Component c in go.components.ToArray())
 			{
 				MonoBehaviour mb = c as MonoBehaviour;
@@ -392,6 +397,7 @@ namespace UnityEngine
 			try
 			{
 				dst = CopyTree(srcGo, null, map, pairs);
+				foreach (Object o in map.Values) if (o is GameObject && o != dst) awaiting.Add((GameObject)o);
 				foreach (KeyValuePair<Component, Component> p in pairs) CopyFields(p.Key, p.Value, map);
 				dst.name = srcGo.name + "(Clone)";
 				dst.tr.localPosition = srcGo.tr.position;
@@ -403,6 +409,7 @@ namespace UnityEngine
 				buildingAssets = prevAssets;
 			}
 			Refresh(dst);
+			foreach (Object o in map.Values) if (o is GameObject) awaiting.Remove((GameObject)o);
 			return original is GameObject ? dst : map[original];
 		}
 
