@@ -11,15 +11,15 @@ namespace GamePlayer
 {
 	public static partial class Assets
 	{
-		/// <summary>EnemyGenerator.enemyPrefab: 13 small enemies (EnemyParam.TYPE order), the goast, 3 mid-bosses, 8 bosses.</summary>
+		/// <summary>EnemyGenerator.enemyPrefab: 13 small enemies (EnemyParam.TYPE order), 3 mid-bosses, the goast (EnemyParam.TYPE.GOAST), 8 bosses.</summary>
 		public static readonly string[] EnemyPrefabs = Names();
 
 		static string[] Names()
 		{
 			string[] n = new string[25];
 			for (int i = 0; i < 13; i++) n[i] = "play/" + (EnemyParam.TYPE)i;
-			n[13] = "play/goast";
-			for (int i = 0; i < 3; i++) n[14 + i] = "play/middle_boss_0" + (i + 1);
+			for (int i = 0; i < 3; i++) n[13 + i] = "play/middle_boss_0" + (i + 1);
+			n[(int)EnemyParam.TYPE.GOAST] = "play/goast";
 			for (int i = 0; i < 8; i++) n[17 + i] = "play/boss_st" + (i + 1);
 			return n;
 		}
@@ -112,11 +112,12 @@ namespace GamePlayer
 		static GameObject EnemyPrefab(int n)
 		{
 			string name = EnemyPrefabs[n].Substring("play/".Length);
-			Type script = n < 13 ? typeof(Enemy) : n == 13 ? typeof(EnemyGoast) : n < 17 ? typeof(EnemyMiddle00) : Type.GetType("EnemyBoss_st" + (n - 16) + ", Game");
+			bool small = n < 13 || n == (int)EnemyParam.TYPE.GOAST;
+			Type script = n < 13 ? typeof(Enemy) : small ? typeof(EnemyGoast) : n < 17 ? typeof(EnemyMiddle00) : Type.GetType("EnemyBoss_st" + (n - 16) + ", Game");
 			GameObject go = Layered(Tagged(Obj(name), "Enemy"), "Enemy");
 			Add<MeshRenderer>(go).sharedMaterial = Asset<Material>(name);
 			CharacterController cc = Add<CharacterController>(go);
-			cc.radius = n < 14 ? 1 : 2;
+			cc.radius = small ? 1 : 2;
 			cc.height = cc.radius * 2;
 			if (n >= 17)
 			{
@@ -124,7 +125,7 @@ namespace GamePlayer
 				anim.AddClip(new AnimationClip("Take 001", 60), "Take 001");
 			}
 			Enemy e = (Enemy)go.AddComponent(script);
-			e.moveVelocity = n < 14 ? 12 : 8;
+			e.moveVelocity = small ? 12 : 8;
 			e.explosionPrefab = (GameObject)Resources.Load("play/Effect");
 			e.attackPrefab = new[] { (GameObject)Resources.Load("play/EnemyAttack"), (GameObject)Resources.Load("Prefab/Attack/EnemyShotGun") };
 			EnemyBoss boss = e as EnemyBoss;

@@ -11,7 +11,7 @@ using UnityEngine;
 
 public class EnemyGenerator : MonoBehaviour
 {
-	// 敵のプレハブ: 0-12 ザコ (EnemyParam.TYPE の順), 13 ゴースト, 14-16 中ボス 01-03, 17-24 ボス 1-8面
+	// 敵のプレハブ: 0-12 ザコ (EnemyParam.TYPE の順), 13-15 中ボス 01-03, 16 ゴースト (EnemyParam.TYPE.GOAST), 17-24 ボス 1-8面
 	public GameObject[] enemyPrefab;
 	// ボス登場の演出
 	public GameObject bossAppearPrefab;
@@ -20,11 +20,11 @@ public class EnemyGenerator : MonoBehaviour
 	public const int GROUP_MIDDLE = 17;
 	public const int GROUP_BOSS = 22;
 
-	// 編隊ごとの敵の種類 (enemyPrefab の番号)
+	// 編隊ごとの敵の種類 (enemyPrefab の番号)。5面のボスは経路の3点目まで読むので3点以上の編隊で出る
 	public static readonly int[] TYPE_TABLE = {
 		0, 1, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11, 12, 0, 1, 2, 3,
-		14, 15, 16, 14, 15,
-		17, 18, 19, 20, 21, 22, 23, 24,
+		13, 14, 15, 13, 14,
+		17, 18, 19, 20, 22, 21, 23, 24,
 	};
 
 	// 面ごとの編隊 (enemies の番号)。この後にその面のボス (GetBossType) が出る
@@ -36,7 +36,7 @@ public class EnemyGenerator : MonoBehaviour
 		new int[]{ 16, 8, 9, 10, 21, 11, 12 },
 		new int[]{ 13, 14, 15, 16, 17, 18, 6 },
 		new int[]{ 7, 8, 19, 11, 20, 12, 21 },
-		new int[]{ 22, 23, 24, 25, 26, 27, 28 },	// ボスラッシュ: 表の n 番目は n面のボス
+		new int[]{ 22, 23, 24, 25, 27, 26, 28 },	// ボスラッシュ: 表の n 番目は n面のボス
 		new int[]{ 0, 2, 4, 17, 6, 8, 10, 19 },
 		new int[]{ 1, 3, 5, 18, 7, 9, 11, 20 },
 		new int[]{ 12, 13, 14, 15, 16, 21 },
@@ -99,7 +99,8 @@ public class EnemyGenerator : MonoBehaviour
 	protected virtual void EachAwake()
 	{
 		int[] stage = STAGE_TABLE[GameManager.GetStageNumber() - 1];
-		int boss = GROUP_BOSS + GetBossType() - (int)ENEMY_TYPE.BOSS_WHOLE;
+		// そのボス (プレハブ 17-24) を出す編隊
+		int boss = System.Array.IndexOf( enemyTypeTable, 17 + GetBossType() - (int)ENEMY_TYPE.BOSS_WHOLE, GROUP_BOSS );
 
 		tableMax = stage.Length + 2;
 		enemyTable = new int[tableMax][];

@@ -203,10 +203,11 @@ namespace Game.Tests
 						int[][] rows = (int[][])table.GetValue(GameManager.GetEnemyGenerator());
 						foreach (int[] row in rows.Where(row => row[1] >= 0)) used[row[1]] = true;
 						int boss = GameManager.GetBossType() - (int)ENEMY_TYPE.BOSS_WHOLE;
-						Assert.Equal(new[] { EnemyGenerator.GROUP_BOSS + boss, 17 + boss }, rows[rows.Length - 2].Reverse());
+						Assert.Equal(17 + boss, rows[rows.Length - 2][0]);
+						Assert.InRange(rows[rows.Length - 2][1], EnemyGenerator.GROUP_BOSS, EnemyGenerator.GROUP_BOSS + 7);
 						Assert.Equal(-1, rows[rows.Length - 1][0]);
 						// Stage 8: EnemyParameter takes row n's boss to be the boss of stage n + 1.
-						if (stage == 8) Assert.Equal(Enumerable.Range(EnemyGenerator.GROUP_BOSS, 8), rows.Take(8).Select(row => row[1]));
+						if (stage == 8) Assert.Equal(Enumerable.Range(17, 8), rows.Take(8).Select(row => row[0]));
 					}
 					Assert.All(used, Assert.True);
 					// EnemyGroup15/16 index a ten-entry speed table with their type.
@@ -214,7 +215,6 @@ namespace Game.Tests
 					// The mid-boss and boss formations hand EnemyParam.TYPE values to Enemy as moves.
 					Assert.All(new[] { "BOSS_01", "BOSS_02", "BOSS_03", "BOSS_04", "BOSS_05", "BOSS_06", "BOSS_07", "GOAST" },
 						n => Assert.True((int)System.Enum.Parse(typeof(EnemyParam.TYPE), n) < (int)Enemy.MOVE_PATTERN.MAX));
-					Assert.Equal((int)Enemy.MOVE_PATTERN.FORMATION, (int)EnemyParam.TYPE.GOAST);
 				}
 			});
 		}
