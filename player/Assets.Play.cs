@@ -2,7 +2,7 @@
 // material, the HUD and result atlases) and, under "play/", the prefabs the scene's inspector fields hold:
 // the start and pause sequences, the main and charge shots, the enemies in EnemyGenerator's order, their
 // shots and explosions, the boss appear sequence, the item box and the items. Models are blank; the bosses
-// are bare EnemyBoss_st1-8 placeholders.
+// are Assets.Bosses.cs's.
 using System;
 using UnityEngine;
 using static GamePlayer.SceneKit;
@@ -30,12 +30,14 @@ namespace GamePlayer
 			Table["Prefab/Result"] = () => Script<Result>("Result");
 			Table["Prefab/Attack/EnemyAttackRing"] = () => Shot<EnemyAttack>("EnemyAttackRing", "AttackEnemy");
 			Table["Prefab/Attack/EnemyAttackGuideShot"] = () => Shot<EnemyAttackGuideShot>("EnemyAttackGuideShot", "AttackEnemy");
-			Table["Prefab/Attack/EnemyShotGun"] = () =>
+			// The shotgun (Enemy.CreateShotGun, st8) spreads pellets; a pellet is also st5's aimed shot (SHOT_TYPE.CIRCLE).
+			Table["Prefab/Attack/EnemyAttackShotGun"] = () =>
 			{
-				GameObject go = Obj("EnemyShotGun");
-				Add<EnemyAttackShotGun>(go).attackPrefab = (GameObject)Resources.Load("play/EnemyAttack");
+				GameObject go = Obj("EnemyAttackShotGun");
+				Add<EnemyAttackShotGun>(go).attackPrefab = (GameObject)Resources.Load("Prefab/Attack/EnemyShotGun");
 				return go;
 			};
+			Table["Prefab/Attack/EnemyShotGun"] = () => Shot<EnemyAttackShotGun2>("EnemyShotGun", "AttackEnemy");
 			Table["True/Back/Skyboxes/back"] = () =>
 			{
 				Material m = Asset<Material>("back");
@@ -82,7 +84,7 @@ namespace GamePlayer
 					return go;
 				};
 			}
-			for (int i = 0; i < EnemyPrefabs.Length; i++)
+			for (int i = 0; i < 17; i++)
 			{
 				int n = i;
 				Table[EnemyPrefabs[i]] = () => EnemyPrefab(n);
@@ -109,31 +111,21 @@ namespace GamePlayer
 			return go;
 		}
 
+		// The small enemies, the mid-bosses and the goast (the bosses are Assets.Bosses.cs's).
 		static GameObject EnemyPrefab(int n)
 		{
 			string name = EnemyPrefabs[n].Substring("play/".Length);
 			bool small = n < 13 || n == (int)EnemyParam.TYPE.GOAST;
-			Type script = n < 13 ? typeof(Enemy) : small ? typeof(EnemyGoast) : n < 17 ? typeof(EnemyMiddle00) : Type.GetType("EnemyBoss_st" + (n - 16) + ", Game");
+			Type script = n < 13 ? typeof(Enemy) : small ? typeof(EnemyGoast) : typeof(EnemyMiddle00);
 			GameObject go = Layered(Tagged(Obj(name), "Enemy"), "Enemy");
 			Add<MeshRenderer>(go).sharedMaterial = Asset<Material>(name);
 			CharacterController cc = Add<CharacterController>(go);
 			cc.radius = small ? 1 : 2;
 			cc.height = cc.radius * 2;
-			if (n >= 17)
-			{
-				Animation anim = Add<Animation>(go);
-				anim.AddClip(new AnimationClip("Take 001", 60), "Take 001");
-			}
 			Enemy e = (Enemy)go.AddComponent(script);
 			e.moveVelocity = small ? 12 : 8;
 			e.explosionPrefab = (GameObject)Resources.Load("play/Effect");
-			e.attackPrefab = new[] { (GameObject)Resources.Load("play/EnemyAttack"), (GameObject)Resources.Load("Prefab/Attack/EnemyShotGun") };
-			EnemyBoss boss = e as EnemyBoss;
-			if (boss != null)
-			{
-				boss.childPrefab = new GameObject[0];
-				boss.refBornTransform = new Transform[0];
-			}
+			e.attackPrefab = new[] { (GameObject)Resources.Load("play/EnemyAttack"), (GameObject)Resources.Load("Prefab/Attack/EnemyAttackShotGun") };
 			return go;
 		}
 	}

@@ -113,8 +113,9 @@ public class EnemyBoss_st7 : EnemyBoss {
 					float rotSpeed = this.rotSpeed*Time.deltaTime;
 					rotateAngle += rotSpeed;
 					// The angle is capped at exactly 180, but the final Rotate still applies the
-					// whole step, so the model can turn slightly past it.
-					if( rotateAngle >= 180.0f ){
+					// whole step, so the model can turn slightly past it. rotSpeed is negative, so the
+					// turn is measured by its size.
+					if( Mathf.Abs( rotateAngle ) >= 180.0f ){
 						rotateAngle = 180.0f;
 						rotateState++;
 
