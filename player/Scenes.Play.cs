@@ -11,8 +11,12 @@ namespace GamePlayer
 {
 	public static partial class Scenes
 	{
-		/// <summary>Where the UI roots stand: far to the side of the play field, so HUD colliders never touch game objects.</summary>
-		public const float HudX = 10000, ScrollX = 20000, EquipX = 30000;
+		/// <summary>
+		/// Where the UI roots stand: far to the side of the play field, so HUD colliders never touch game objects. The
+		/// equipment tree stands on the HUD, as UI roots share the origin in Unity: the equip menu after a result puts
+		/// sprites in the side panels it finds by name (the HUD's) and hit-tests them through EquipCamera.
+		/// </summary>
+		public const float HudX = 10000, ScrollX = 20000, EquipX = HudX;
 
 		/// <summary>The camera over the play plane: the ship starts near the bottom of the screen (z = 6).</summary>
 		public const float CameraHeight = 40, CameraZ = 20;
@@ -56,6 +60,7 @@ namespace GamePlayer
 			EnemyGenerator gen = (EnemyGenerator)Obj(generator.Name).AddComponent(generator);
 			gen.enemyPrefab = Array.ConvertAll(Assets.EnemyPrefabs, Prefab);
 			gen.bossAppearPrefab = Prefab("play/BossAppearSequence");
+			gen.bossDeathPrefab = Prefab("play/BossDeathEffect");
 
 			ItemGenerator items = Add<ItemGenerator>(Obj("ItemGenerator"));
 			items.itemBoxPrefab = Prefab("play/ItemBox");
@@ -65,6 +70,9 @@ namespace GamePlayer
 			GameObject colony = Obj("Colony ", (Transform)null, 0, -20, 0);
 			for (int i = 1; i <= 5; i++)
 				Add<MeshRenderer>(Obj("Colony_kyoju_0" + i, colony)).sharedMaterial = Asset<Material>("Colony_kyoju_0" + i);
+			// The colony's far end: its scroll stops there, and a boss death's fast scroll takes it away.
+			Add<Stopper>(Obj("Stopper", colony, 0, 0, 30000));
+			Add<Deletter>(Obj("Deletter", colony, 0, 0, 32000));
 			BackGround bg = Add<BackGround>(colony);
 			bg.scrollSp = 100;
 			bg.rotSp = 10;

@@ -5,7 +5,8 @@
  * spawned everything and its enemies are gone the next row of the table starts. enemyTable rows
  * are { type passed to Ready (the prefab number), index into enemies }; -1 ends a table. A stage's
  * table is its formations from stageTable followed by its boss; readying the boss raises the boss
- * flag, and the boss appear sequence starts once the boss is there.
+ * flag, and the boss appear sequence starts once the boss is there. When that last boss is gone,
+ * the boss death sequence starts (a boss before it, as in the boss rush, only holds the next row).
  */
 using UnityEngine;
 
@@ -15,6 +16,8 @@ public class EnemyGenerator : MonoBehaviour
 	public GameObject[] enemyPrefab;
 	// ボス登場の演出
 	public GameObject bossAppearPrefab;
+	// ボス撃破の演出 (面の最後のボスが倒されたら)
+	public GameObject bossDeathPrefab;
 
 	// enemies の番号: 0-16 EnemyGroup00-16, 17-21 EnemyGroupMiddle00-04, 22-29 EnemyGroupBoss00-07
 	public const int GROUP_MIDDLE = 17;
@@ -126,9 +129,20 @@ public class EnemyGenerator : MonoBehaviour
 			Instantiate( bossAppearPrefab );
 		}
 
-		// 敵がいなくなったら次の敵を出す (表の終わりではボスが倒されるのを待つ)
-		if( enemy.Update() || !enemy.IsDisappearEnemy() || enemyTable[tableNumber][0] == -1 )
+		// 敵がいなくなったら次の敵を出す
+		if( enemy.Update() || !enemy.IsDisappearEnemy() )
 		{
+			return;
+		}
+
+		// 表の終わり: ボスが倒されたら撃破の演出を一度だけ出す
+		if( enemyTable[tableNumber][0] == -1 )
+		{
+			if( bossDeathPrefab != null )
+			{
+				Instantiate( bossDeathPrefab );
+				bossDeathPrefab = null;
+			}
 			return;
 		}
 
