@@ -9,19 +9,19 @@ namespace Game.Tests
 	public class MenuTests
 	{
 		/// <summary>The sprite name of the active object of that name, null when there is none.</summary>
-		static string SpriteOf(string name)
+		internal static string SpriteOf(string name)
 		{
 			GameObject go = GameObject.Find(name);
 			return go == null ? null : ((UISprite)go.GetComponent("UISprite")).spriteName;
 		}
 
 		/// <summary>The visible sprites named name* whose sprite starts with prefix: the rest of each sprite name, in order.</summary>
-		static string Shown(string name, string prefix)
+		internal static string Shown(string name, string prefix)
 		{
 			return string.Concat(Session.VisibleSprites().Where(v => v.Name.StartsWith(name) && v.Sprite.StartsWith(prefix)).Select(v => v.Sprite.Substring(prefix.Length)));
 		}
 
-		static int Saved(string dir, PlayerData.DATA_KEY key)
+		internal static int Saved(string dir, PlayerData.DATA_KEY key)
 		{
 			using (BinaryReader br = new BinaryReader(File.OpenRead(Path.Combine(dir, "PlayerData.dat"))))
 			{

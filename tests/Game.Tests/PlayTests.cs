@@ -17,7 +17,7 @@ namespace Game.Tests
 		static Transform Ship { get { return GameObject.Find("Player").transform; } }
 
 		/// <summary>Drags the finger (already down) by the screen distance from the ship to the target, one move a frame.</summary>
-		static Vector3 Drag(Run r, Vector3 finger, Vector3 target)
+		internal static Vector3 Drag(Run r, Vector3 finger, Vector3 target)
 		{
 			Camera cam = Camera.main;
 			finger += cam.WorldToScreenPoint(target) - cam.WorldToScreenPoint(Ship.position);
@@ -25,7 +25,7 @@ namespace Game.Tests
 			return finger;
 		}
 
-		static void Until(Run r, System.Func<bool> done, int frames)
+		internal static void Until(Run r, System.Func<bool> done, int frames)
 		{
 			for (int i = 0; i < frames && !done(); i++) r.Do("wait 1");
 			Assert.True(done());
