@@ -70,9 +70,9 @@ namespace GamePlayer
 			GameObject colony = Obj("Colony ", (Transform)null, 0, -20, 0);
 			for (int i = 1; i <= 5; i++)
 				Add<MeshRenderer>(Obj("Colony_kyoju_0" + i, colony)).sharedMaterial = Asset<Material>("Colony_kyoju_0" + i);
-			// The colony's far end: its scroll stops there, and a boss death's fast scroll takes it away.
-			Add<Stopper>(Obj("Stopper", colony, 0, 0, 30000));
-			Add<Deletter>(Obj("Deletter", colony, 0, 0, 32000));
+			// The colony's far end (400 s of scroll away): a boss death's or escape's fast scroll takes it off, and
+			// the deletter then removes the colony.
+			Add<Deletter>(Obj("Deletter", colony, 0, 0, 40000));
 			BackGround bg = Add<BackGround>(colony);
 			bg.scrollSp = 100;
 			bg.rotSp = 10;

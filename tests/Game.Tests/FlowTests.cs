@@ -49,7 +49,7 @@ namespace Game.Tests
 					GameManager.DebugSetPlayerMuteki(true);
 					Until(r, () => GameObject.Find("EffectBossBakuhatu(Clone)") != null, 6000);
 					Assert.True(GameManager.GetBossObject().GetComponent<Enemy>().IsDeath());
-					Until(r, () => GameObject.Find("Result(Clone)") != null, 1500);
+					Until(r, () => GameObject.Find("Result(Clone)") != null, 2400);
 					Assert.Equal(new Vector3(-6, -1, 10), GameObject.Find("result_mothership_01(Clone)").transform.position);
 					int total = GameManager.GetTotalScore();
 					Assert.Equal(new[] { total }, r.S.Web.ScoreList.Select(s => s.Value));
@@ -89,7 +89,7 @@ namespace Game.Tests
 					Until(r, () => GameObject.Find("BossEscape(Clone)") != null, 70);
 					Assert.True(GameManager.GetBossTimer() < 0);
 					Assert.False(GameManager.GetBossObject().GetComponent<Enemy>().IsDeath());
-					Until(r, () => GameObject.Find("Result(Clone)") != null, 1500);
+					Until(r, () => GameObject.Find("Result(Clone)") != null, 2400);
 					r.Do("up", "wait 300");
 					Assert.Equal("plate_clear", SpriteOf("plate_spr1"));
 					Assert.Equal("button_nextstage", SpriteOf("button_spr4"));
