@@ -17,7 +17,7 @@ namespace Game.Tests
 		static Transform Ship { get { return GameObject.Find("Player").transform; } }
 
 		/// <summary>Drags the finger (already down) by the screen distance from the ship to the target, one move a frame.</summary>
-		internal static Vector3 Drag(Run r, Vector3 finger, Vector3 target)
+		static Vector3 Drag(Run r, Vector3 finger, Vector3 target)
 		{
 			Camera cam = Camera.main;
 			finger += cam.WorldToScreenPoint(target) - cam.WorldToScreenPoint(Ship.position);
