@@ -25,7 +25,7 @@ namespace Game.Tests
 			return finger;
 		}
 
-		static void Until(Run r, System.Func<bool> done, int frames)
+		internal static void Until(Run r, System.Func<bool> done, int frames)
 		{
 			for (int i = 0; i < frames && !done(); i++) r.Do("wait 1");
 			Assert.True(done());
