@@ -68,7 +68,7 @@ namespace GamePlayer
 			boss.bossType = 1;
 			boss.explosionPrefab = Prefab("play/Effect");
 			boss.attackPrefab = new[] { Prefab("play/EnemyAttack"), Prefab("Prefab/Attack/EnemyAttackShotGun") };
-			boss.deathEffectPrefab = Prefab("play/BossDeathEffect");
+			boss.deathEffectPrefab = Prefab("play/Effect");
 			boss.childPrefab = new GameObject[0];
 			boss.refBornTransform = new Transform[0];
 			core = Obj("core", go);

@@ -20,7 +20,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>Hits every enemy collider under the object as a player shot does.</summary>
-		static void Hit(Transform t)
+		internal static void Hit(Transform t)
 		{
 			foreach (Collider c in t.GetComponentsInChildren<Collider>())
 				if (c.gameObject.tag == "Enemy") c.gameObject.SendMessage("AddDamage", 20f);

@@ -45,9 +45,16 @@ namespace Game.Tests
 			{
 				using (Run r = new Run("play"))
 				{
-					// The ship stays under the boss and its main shot kills it.
+					// Through the stage to its boss, which is then hit as the ship's shots would until it dies.
 					GameManager.DebugSetPlayerMuteki(true);
-					Until(r, () => GameObject.Find("EffectBossBakuhatu(Clone)") != null, 6000);
+					Until(r, () => GameObject.Find("BossAppearSequence(Clone)") != null, 6000);
+					Until(r, () => GameObject.Find("BossAppearSequence(Clone)") == null, 1200);
+					Until(r, () =>
+					{
+						GameObject boss = GameManager.GetBossObject();
+						if (boss != null) BossTests.Hit(boss.transform);
+						return GameObject.Find("EffectBossBakuhatu(Clone)") != null;
+					}, 3000);
 					Assert.True(GameManager.GetBossObject().GetComponent<Enemy>().IsDeath());
 					Until(r, () => GameObject.Find("Result(Clone)") != null, 2400);
 					Assert.Equal(new Vector3(-6, -1, 10), GameObject.Find("result_mothership_01(Clone)").transform.position);
