@@ -4,6 +4,4 @@
 public static class KeyInput
 {
 	public const int LEFT = 0;
-	public const int RIGHT = 1;
-	public const int MIDDLE = 2;
 }
