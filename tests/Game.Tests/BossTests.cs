@@ -3,17 +3,12 @@ using System.Reflection;
 using GamePlayer;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.PlayTests;
 
 namespace Game.Tests
 {
 	public class BossTests
 	{
-		static void Until(Run r, System.Func<bool> done, int frames)
-		{
-			for (int i = 0; i < frames && !done(); i++) r.Do("wait 1");
-			Assert.True(done());
-		}
-
 		static bool Dead(GameObject boss)
 		{
 			return (bool)typeof(Enemy).GetField("isDeath", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(boss.GetComponent<Enemy>());

@@ -4,17 +4,12 @@ using System.Reflection;
 using GamePlayer;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.PlayTests;
 
 namespace Game.Tests
 {
 	public class WeaponTests
 	{
-		static void Until(Run r, Func<bool> done, int frames)
-		{
-			for (int i = 0; i < frames && !done(); i++) r.Do("wait 1");
-			Assert.True(done());
-		}
-
 		static int Shown(string name) { return Session.VisibleSprites().Count(s => s.Name == name); }
 
 		static PlayerController Controller { get { return GameObject.Find("Player").GetComponent<PlayerController>(); } }
