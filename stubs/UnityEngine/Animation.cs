@@ -43,7 +43,6 @@ namespace UnityEngine
 		public bool enabled { get; set; }
 		public WrapMode wrapMode { get; set; }
 		public float length { get { return clip.length; } }
-		public float normalizedTime { get { return length > 0 ? time / length : 0; } set { time = value * length; } }
 
 		internal AnimationState Copy()
 		{
@@ -144,17 +143,9 @@ namespace UnityEngine
 			return true;
 		}
 
-		public void CrossFade(string n) { Play(n); }
-		public void CrossFade(string n, float fadeLength) { Play(n); }
-
 		public void Stop()
 		{
 			foreach (AnimationState s in states) { s.enabled = false; s.time = 0; }
-		}
-		public void Stop(string n)
-		{
-			AnimationState s = this[n];
-			if (s != null) { s.enabled = false; s.time = 0; }
 		}
 
 		public IEnumerator GetEnumerator() { return states.GetEnumerator(); }

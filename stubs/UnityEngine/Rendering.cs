@@ -131,15 +131,12 @@ namespace UnityEngine
 	}
 
 	public class MeshRenderer : Renderer { }
-	public class SkinnedMeshRenderer : Renderer { }
 
 	public class TrailRenderer : Renderer
 	{
 		public float startWidth;
 		public float time;
 	}
-
-	public class LineRenderer : Renderer { }
 
 	// Legacy particles. The emitter sends out particles (emission a second, energy = life in seconds, world
 	// velocity plus the local velocity turned with the object); the animator pushes them with its force and,
@@ -256,8 +253,6 @@ namespace UnityEngine
 		public static void PlayClipAtPoint(AudioClip c, Vector3 position, float volume) { }
 	}
 
-	public class AudioListener : Behaviour { }
-
 	public class GUISkin : Object { }
 
 	public class GUIStyle
@@ -316,7 +311,6 @@ namespace UnityEngine
 		}
 		public static void Label(Rect position, string text) { Record("label", position, text); }
 		public static void Label(Rect position, string text, GUIStyle style) { Record("label", position, text); }
-		public static void Box(Rect position, string text) { Record("box", position, text); }
 		public static void DrawTexture(Rect position, Texture image) { Record("texture", position, image == null ? "" : image.name); }
 		public static void DrawTextureWithTexCoords(Rect position, Texture image, Rect texCoords) { DrawTexture(position, image); }
 	}

@@ -109,13 +109,11 @@ namespace UnityEngine
 				return new[] { t };
 			}
 		}
-		public static Touch GetTouch(int i) { return touches[i]; }
 		public static Vector3 mousePosition { get { return new Vector3(pos.x, pos.y, 0); } }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && downNow; }
 		public static bool GetMouseButton(int button) { return button == 0 && touching && !upNow; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && upNow; }
 		public static bool GetKey(KeyCode key) { return false; }
-		public static bool GetKeyDown(KeyCode key) { return false; }
 		public static DeviceOrientation deviceOrientation { get { return DeviceOrientation.Portrait; } }
 	}
 

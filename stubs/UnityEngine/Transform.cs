@@ -83,7 +83,6 @@ namespace UnityEngine
 			set { SetParent(value, true); }
 		}
 
-		public void SetParent(Transform p) { SetParent(p, true); }
 		public void SetParent(Transform p, bool worldPositionStays)
 		{
 			Vector3 pos = position;
@@ -122,30 +121,13 @@ namespace UnityEngine
 		}
 		public Transform FindChild(string n) { return Find(n); }
 
-		public bool IsChildOf(Transform p)
-		{
-			for (Transform t = this; t != null; t = t.parentTr) if (t == p) return true;
-			return false;
-		}
-
 		public void Rotate(Vector3 axis, float angle) { localRot = localRot * Quaternion.AngleAxis(angle, axis); }
-		public void Rotate(float x, float y, float z) { localRot = localRot * Quaternion.Euler(x, y, z); }
-		public void Rotate(Vector3 euler) { Rotate(euler.x, euler.y, euler.z); }
 
 		// The old two-argument form: a world axis through the object's own position, the angle in radians.
 		public void RotateAround(Vector3 axis, float angle)
 		{
 			rotation = Quaternion.AngleAxis(angle * Mathf.Rad2Deg, axis) * rotation;
 		}
-		public void RotateAround(Vector3 point, Vector3 axis, float angle)
-		{
-			Quaternion q = Quaternion.AngleAxis(angle, axis);
-			position = point + q * (position - point);
-			rotation = q * rotation;
-		}
-
-		public void Translate(Vector3 v) { localPos += localRot * v; }
-		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
 
 		public IEnumerator GetEnumerator() { return new List<Transform>(children).GetEnumerator(); }
 
