@@ -117,8 +117,12 @@ namespace GamePlayer
 			string name = EnemyPrefabs[n].Substring("play/".Length);
 			bool small = n < 13 || n == (int)EnemyParam.TYPE.GOAST;
 			Type script = n < 13 ? typeof(Enemy) : small ? typeof(EnemyGoast) : typeof(EnemyMiddle00);
-			GameObject go = Layered(Tagged(Obj(name), "Enemy"), "Enemy");
-			Add<MeshRenderer>(go).sharedMaterial = Asset<Material>(name);
+			// The goast only leads a formation's path: unseen, no target, on the layer shots and ships pass through.
+			bool goast = n == (int)EnemyParam.TYPE.GOAST;
+			GameObject go = goast ? Layered(Obj(name), "Water") : Layered(Tagged(Obj(name), "Enemy"), "Enemy");
+			MeshRenderer mr = Add<MeshRenderer>(go);
+			mr.sharedMaterial = Asset<Material>(name);
+			mr.enabled = !goast;
 			CharacterController cc = Add<CharacterController>(go);
 			cc.radius = small ? 1 : 2;
 			cc.height = cc.radius * 2;

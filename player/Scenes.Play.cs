@@ -70,11 +70,15 @@ namespace GamePlayer
 			GameObject colony = Obj("Colony ", (Transform)null, 0, -20, 0);
 			for (int i = 1; i <= 5; i++)
 				Add<MeshRenderer>(Obj("Colony_kyoju_0" + i, colony)).sharedMaterial = Asset<Material>("Colony_kyoju_0" + i);
-			// The colony's far end (400 s of scroll away): a boss death's or escape's fast scroll takes it off, and
-			// the deletter then removes the colony.
+			// A stage's colony scrolls to its stop (10 s, before the quickest stage's last formation ends; ItemGenerator
+			// stops the drops there, so the boss finds no items left), then waits for the boss. A boss death's or
+			// escape's fast scroll takes it on until the deletter passes and removes the colony. An event has no
+			// stage boss: its colony scrolls slowly with no stop, so the drops go on through the event.
+			bool stage = generator == typeof(EnemyGenerator);
+			if (stage) Add<Stopper>(Obj("Stopper", colony, 0, 0, 30000));
 			Add<Deletter>(Obj("Deletter", colony, 0, 0, 40000));
 			BackGround bg = Add<BackGround>(colony);
-			bg.scrollSp = 100;
+			bg.scrollSp = stage ? 3000 : 100;
 			bg.rotSp = 10;
 
 			Add<Light>(Obj("Directional light"));

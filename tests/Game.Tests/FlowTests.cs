@@ -104,11 +104,11 @@ namespace Game.Tests
 			});
 		}
 
-		/// <summary>A cleared stage's result as EffectBossDeath ends it, up to the equip menu that Next stage opens; its total.</summary>
-		static int ClearToEquip(Run r)
+		/// <summary>A cleared stage's result (as EffectBossDeath ends it, unless the stage was played out), up to the equip menu that Next stage opens; its total.</summary>
+		static int ClearToEquip(Run r, bool played = false)
 		{
 			r.Do("wait 300");
-			GameManager.Result(true);
+			if (!played) GameManager.Result(true);
 			r.Do("wait 400");
 			int total = Number("total_spr");
 			if (SpriteOf("message_window[4]") != null) r.TapOn("message_window[4]").Do("wait 70");
@@ -125,9 +125,26 @@ namespace Game.Tests
 				{
 					// Enough total EXP for stage 9 alone.
 					PlayerData.GetInstance().Set((int)PlayerData.DATA_KEY.TOTAL_EXP, 2501);
+					// On Very Easy, where a box is due every 6 s.
+					GameManager.SetGameLevel(0);
 					GameManager.DebugSetStageNumber(8);
 					Host.LoadScene("play");
-					int best = ClearToEquip(r);
+					GameManager.DebugSetPlayerMuteki(true);
+					// Stage 8 played out, every enemy on screen hit as the ship's shots would: after the boss rush the
+					// last boss enters at once (the colony has stopped and no items are left), and its death scrolls
+					// the colony off and brings the result.
+					System.Func<bool> hitAll = () =>
+					{
+						foreach (GameObject e in GameObject.FindGameObjectsWithTag("Enemy"))
+							if (e.transform.position.z < MyMath.GetScreenTopOfWorld()) BossTests.Hit(e.transform);
+						return false;
+					};
+					Until(r, () => hitAll() || GameObject.Find("BossAppearSequence(Clone)") != null, 6000);
+					Until(r, () => GameObject.Find("BossAppearSequence(Clone)") == null, 1200);
+					Until(r, () => hitAll() || GameObject.Find("Result(Clone)") != null, 3000);
+					Assert.Null(GameObject.Find("Colony "));
+					Assert.Empty(Host.Errors);
+					int best = ClearToEquip(r, true);
 					r.TapOn("plane_weapon_0").Do("wait 200");
 					Assert.Equal(9, GameManager.GetStageNumber());
 					Assert.Equal(1, GameManager.GetLoopCount());
@@ -138,7 +155,7 @@ namespace Game.Tests
 					r.TapOn("button_back_spr").Do("wait 10").TapOn("button_yesno_spr_yes").Do("wait 100");
 					Assert.Equal("title", Host.ActiveSceneName);
 					while (SpriteOf("message_window[4]") != null) r.TapOn("message_window[4]").Do("wait 40");
-					r.TapOn("button[1]").Do("wait 60").TapOn("page_button_spr1").Do("wait 70").TapOn("page_button_spr1").Do("wait 70");
+					r.TapOn("button[1]").Do("wait 60");
 					Assert.Equal(best.ToString("0000000"), Shown("high_score_spr", "num_"));
 				}
 			});

@@ -114,18 +114,22 @@ namespace Game.Tests
 			{
 				using (Run r = new Run("play"))
 				{
+					// On Very Easy a box comes every 6 s until the colony stops.
+					GameManager.SetGameLevel(0);
 					GameManager.DebugSetPlayerMuteki(true);
 					Until(r, () => GameObject.FindObjectOfType<ItemBox>() != null, 1800);
+					// The first box that holds a lost ship's revive item (types 0-2, the ship's number).
 					GameObject item = null;
-					Until(r, () => (item = GameObject.FindGameObjectsWithTag("Item").FirstOrDefault(i => i.GetComponent<Item>().enabled)) != null, 600);
-					Assert.Equal(0, GameManager.GetPlayerLife(1));
+					Until(r, () => (item = GameObject.FindGameObjectsWithTag("Item").FirstOrDefault(i => i.GetComponent<Item>().enabled && i.GetComponent<Item>().itemType < 3)) != null, 1800);
+					int ship = item.GetComponent<Item>().itemType;
+					Assert.Equal(0, GameManager.GetPlayerLife(ship));
 					Vector3 finger = new Vector3(320, 200, 0);
 					r.Do("down 320 200");
 					for (int i = 0; i < 300 && item != null; i++) finger = Drag(r, finger, item.transform.position);
 					Assert.True(item == null);
 					r.Do("wait 1");
-					Assert.Equal(5, GameManager.GetPlayerLife(1));
-					Assert.Equal(127, Session.VisibleSprites().First(s => s.Name == "gauge_r_spr").Width, 3);
+					Assert.Equal(5, GameManager.GetPlayerLife(ship));
+					Assert.Equal(127, Session.VisibleSprites().First(s => s.Name == new[] { "gauge_b_spr", "gauge_r_spr", "gauge_g_spr" }[ship]).Width, 3);
 				}
 			});
 		}
@@ -183,6 +187,24 @@ namespace Game.Tests
 					Assert.Equal("title", Host.ActiveSceneName);
 					Assert.Equal(1, Time.timeScale);
 					Assert.Empty(Host.Errors);
+				}
+			});
+		}
+
+		[Fact]
+		public void ATrainFollowsItsUnseenLeaderPastTheShipsShotsAndLeavesSoTheStageGoesOn()
+		{
+			Fresh.Run(() =>
+			{
+				using (Run r = new Run("play"))
+				{
+					// Stage 5 opens with EnemyGroup16: two lines that tread the goast's path, the ship firing in the middle.
+					GameManager.SetGameLevel(0);
+					GameManager.DebugSetStageNumber(5);
+					Host.LoadScene("play");
+					GameManager.DebugSetPlayerMuteki(true);
+					Until(r, () => GameObject.Find("goast(Clone)") != null, 300);
+					Until(r, () => GameManager.GetEnemyTableNumber() == 2, 3600);
 				}
 			});
 		}
