@@ -37,6 +37,7 @@ namespace GamePlayer
 			{
 				GameObject go = Obj(name);
 				Add<Rigidbody>(go);
+				Add<MeshRenderer>(go).sharedMaterial = Asset<Material>(name);
 				Add<T>(go);
 				return go;
 			});

@@ -50,7 +50,7 @@ namespace GamePlayer
 				children[i] = c;
 				if (i >= 3) RobotBody(c, i);
 				Add<BoxCollider>(c);
-				Add<MeshRenderer>(c);
+				Add<MeshRenderer>(c).sharedMaterial = i < 3 ? Asset<Material>("myship_0" + (i + 1)) : null;
 				PlayerGun gun = Add<PlayerGun>(c);
 				gun.mainPrefab = shots[0];
 				gun.chargePrefab = shots[1];

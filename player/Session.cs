@@ -87,13 +87,27 @@ namespace GamePlayer
 
 		static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 
-		/// <summary>The scene name, each visible sprite with its screen centre and size, and the frame's GUI draws.</summary>
+		/// <summary>
+		/// The scene name, each visible sprite with its screen centre and size, each object the main camera sees with
+		/// its material and screen point, and the frame's GUI draws.
+		/// </summary>
 		public string ScreenText()
 		{
 			StringBuilder sb = new StringBuilder();
 			sb.Append("screen: ").Append(Host.ActiveSceneName).Append(" frame ").Append(Time.frameCount).Append('\n');
 			foreach (VisibleSprite v in VisibleSprites())
 				sb.AppendFormat(CultureInfo.InvariantCulture, "  sprite {0} [{1}] at {2:0},{3:0} size {4:0}x{5:0}\n", v.Name, v.Sprite, v.X, v.Y, v.Width, v.Height);
+			Camera cam = Camera.main;
+			HashSet<GameObject> listed = new HashSet<GameObject>();
+			foreach (UnityEngine.Object o in cam == null ? new UnityEngine.Object[0] : UnityEngine.Object.FindObjectsOfType(typeof(Renderer)))
+			{
+				Renderer r = (Renderer)o;
+				Vector3 p = cam.WorldToScreenPoint(r.transform.position);
+				if (!r.enabled || (cam.cullingMask & (1 << r.gameObject.layer)) == 0 || p.z < cam.nearClipPlane || p.z > cam.farClipPlane ||
+					p.x < 0 || p.x > Screen.width || p.y < 0 || p.y > Screen.height || !listed.Add(r.gameObject)) continue;
+				string material = r.sharedMaterial == null ? "" : " [" + r.sharedMaterial.name + "]";
+				sb.AppendFormat(CultureInfo.InvariantCulture, "  object {0}{1} at {2:0},{3:0}\n", r.name, material, p.x, p.y);
+			}
 			foreach (GuiDraw d in GUI.LastDraws)
 				sb.Append("  gui ").Append(d).Append('\n');
 			return sb.ToString().TrimEnd('\n');

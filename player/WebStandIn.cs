@@ -1,7 +1,8 @@
 // Stand-in for the game's own server (http://games.example/...): a small HTTP server on 127.0.0.1 at a free
 // port, asked as a proxy. User register hands out the next user id, score register keeps the scores, and every
 // other address answers a blank image. A request that turns the proxy off (the score upload sets Proxy = null)
-// still reaches it: the server's host name is routed here, as a hosts entry would.
+// still reaches it: the server's host name is routed here, as a hosts entry would. Each request is printed as
+// "web: METHOD URL".
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -11,6 +12,7 @@ using System.Net.Sockets;
 using System.Text;
 using System.Text.Json;
 using System.Threading;
+using UnityEngine;
 
 namespace GamePlayer
 {
@@ -108,6 +110,7 @@ namespace GamePlayer
 			bool routed = target.StartsWith("/") || new Uri(target).IsLoopback;
 			string url = routed && headers.TryGetValue("Host", out host) ? "http://" + host + path : target;
 			lock (gate) Requests.Add(method + " " + url);
+			Host.Output("web: " + method + " " + url);
 
 			if (method == "GET" && path.StartsWith("/api/TmpUserRegister"))
 			{

@@ -60,6 +60,7 @@ namespace Game.Tests
 					Assert.Equal(new Vector3(-6, -1, 10), GameObject.Find("result_mothership_01(Clone)").transform.position);
 					int total = GameManager.GetTotalScore();
 					Assert.Equal(new[] { total }, r.S.Web.ScoreList.Select(s => s.Value));
+					Assert.True(r.Saw("web: POST http://games.example/api/ScoreRegister/"));
 
 					r.Do("wait 300");
 					Assert.Equal(GameManager.GetScore(), Number("score_spr"));

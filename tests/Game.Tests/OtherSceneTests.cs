@@ -17,6 +17,8 @@ namespace Game.Tests
 				{
 					r.Do("wait 2", "tap 175 810", "wait 40");
 					Assert.True(r.Saw("scene: multiplay"));
+					r.Do("screen");
+					Assert.Equal(2, r.Printed.Last().Split('\n').Count(l => l.StartsWith("  object 0 [myship_01] at ")));
 					// The loop-back peer has the higher id, so this side is the CLIENT and steers Player_2.
 					float z1 = Z("Player_1"), z2 = Z("Player_2");
 					r.Do("down 320 100");

@@ -47,6 +47,9 @@ namespace Game.Tests
 
 					r.Do("down 320 200", "move 320 300", "move 420 300");
 					Assert.Equal(new Vector3(0, 0, 6) + (Camera.main.ScreenToWorldPoint(new Vector3(420, 300, 40)) - Camera.main.ScreenToWorldPoint(new Vector3(320, 200, 40))), Ship.position);
+					// The screen print shows the lead ship moved as the finger did, from 320,189.
+					r.Do("screen");
+					Assert.Contains("  object 0 [myship_01] at 420,289", r.Printed.Last().Split('\n'));
 					r.Do("move 2000 -2000", "move 2000 -2000");
 					Assert.Equal(MyMath.GetScreenRightOfWorld() - 1.4f, Ship.position.x, 3);
 					Assert.Equal(MyMath.GetScreenBottomOfWorld(), Ship.position.z, 3);
@@ -65,8 +68,13 @@ namespace Game.Tests
 					r.Do("wait 120");
 					Assert.NotEmpty(GameObject.FindGameObjectsWithTag("Attack"));
 					Assert.Contains(GameObject.FindGameObjectsWithTag("Enemy"), e => e.name == "SHUTTLE(Clone)");
+					r.Do("screen");
+					Assert.Contains("  object SHUTTLE(Clone) [SHUTTLE] at ", r.Printed.Last());
+					Assert.Contains("  object Valcan(Clone) [Valcan] at ", r.Printed.Last());
 					Until(r, () => Hud("score_spr") > 0, 300);
 					Until(r, () => GameObject.FindGameObjectsWithTag("AttackEnemy").Length > 0, 600);
+					r.Do("screen");
+					Assert.Contains("  object " + GameObject.FindGameObjectsWithTag("AttackEnemy")[0].name + " [", r.Printed.Last());
 
 					// Under the mid-boss of the fifth row until it falls: mid-bosses give EXP.
 					Until(r, () => GameObject.Find("middle_boss_01(Clone)") != null, 1200);

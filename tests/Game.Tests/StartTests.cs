@@ -18,6 +18,8 @@ namespace Game.Tests
 					r.Do("wait 60");
 					Assert.Equal(new[] { "scene: logo", "scene: title" }, r.Printed.Where(l => l.StartsWith("scene:")));
 					Assert.Single(r.S.Web.RequestLog, "GET http://games.example/api/TmpUserRegister/");
+					Assert.Single(r.Printed, l => l.StartsWith("web: "));
+					Assert.True(r.Saw("web: GET http://games.example/api/TmpUserRegister/"));
 					Assert.True(File.Exists(Path.Combine(dir, "PlayerData.dat")));
 				}
 			}, data);
@@ -33,6 +35,7 @@ namespace Game.Tests
 					Assert.Equal("tmp-user-1", pd.GetUser((int)PlayerData.USER_DATA_KEY.USER_ID));
 					Assert.Equal("1", pd.GetUser((int)PlayerData.USER_DATA_KEY.USER_NAME));
 					Assert.Empty(r.S.Web.RequestLog);
+					Assert.DoesNotContain(r.Printed, l => l.StartsWith("web: "));
 				}
 			}, data);
 		}

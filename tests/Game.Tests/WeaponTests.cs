@@ -101,6 +101,9 @@ namespace Game.Tests
 					r.TapOn("button_comb_spr");
 					Assert.Equal(4, pc.GetMainType());
 					Assert.Null(GameObject.Find("Player/1"));
+					r.Do("screen");
+					Assert.Contains("  object body [robo_02] at ", r.Printed.Last());
+					Assert.DoesNotContain("[myship_", r.Printed.Last());
 					Assert.Equal(3, Shown("icon_bom0") + Shown("icon_bom1") + Shown("icon_bom2"));
 					Assert.Equal(0, Shown("button_formation_spr"));
 					Until(r, () => GameObject.FindGameObjectsWithTag("AttackEnemy").Length > 0, 900);
