@@ -115,10 +115,10 @@ namespace GamePlayer
 		static GameObject EnemyPrefab(int n)
 		{
 			string name = EnemyPrefabs[n].Substring("play/".Length);
-			bool small = n < 13 || n == (int)EnemyParam.TYPE.GOAST;
-			Type script = n < 13 ? typeof(Enemy) : small ? typeof(EnemyGoast) : typeof(EnemyMiddle00);
 			// The goast only leads a formation's path: unseen, no target, on the layer shots and ships pass through.
 			bool goast = n == (int)EnemyParam.TYPE.GOAST;
+			bool small = n < 13 || goast;
+			Type script = n < 13 ? typeof(Enemy) : small ? typeof(EnemyGoast) : typeof(EnemyMiddle00);
 			GameObject go = goast ? Layered(Obj(name), "Water") : Layered(Tagged(Obj(name), "Enemy"), "Enemy");
 			MeshRenderer mr = Add<MeshRenderer>(go);
 			mr.sharedMaterial = Asset<Material>(name);
