@@ -61,9 +61,9 @@ public class BossWeaponVulcan00 : BossWeaponBase
 		}
 
 		if( way%2 == 0 ){
-			// Moves the start back by whole steps: five shots 18° apart start at -36 and land at
-			// -36, -18, 0, 18, 36 around the player.
-			mDeg -= (way/2)*slip;
+			// Moves the start back by whole steps less half a step: four shots 18° apart start at -27 and land at
+			// -27, -9, 9, 27 around the player.
+			mDeg -= (way/2)*slip - slip*0.5f;
 		} else {
 			mDeg -= (way/2)*slip;
 		}
