@@ -113,7 +113,7 @@ public class ChargeRoboShot03 : MonoBehaviour
         this.velocity = velocity;
 
         // 呼ばれたときはラジアンで受け取っているので度化する
-        deg2Rad = 3.1415927f / 180.0f * angle;   //PI / 180
+        deg2Rad = 3.1415927f / 180.0f;   //PI / 180
 
         // deg2Radを使ってラジアンでXYの移動向きを変更
         float radPosition = angle * deg2Rad;
