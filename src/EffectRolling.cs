@@ -21,11 +21,12 @@ public class EffectRolling : MonoBehaviour
 
 	void Update()
 	{
-		// The angle keeps growing and is applied each frame as a further rotation, so the spin
-		// speeds up over time.
-		angle += rollSpeed * Time.deltaTime * rollDirection;
+		// The angle keeps a running total; only this frame's step is applied as a further
+		// rotation, so the spin stays at a steady speed.
+		float step = rollSpeed * Time.deltaTime * rollDirection;
+		angle += step;
 		
-		float rad = angle * deg2Rad;
+		float rad = step * deg2Rad;
 		
 		refTransform.RotateAround(Vector3.up, rad);
 	}
