@@ -778,8 +778,12 @@ public class Enemy : EnemyParameter
 			targetPosition.z = Random.Range(screenTop * 0.3f, screenTop * 0.75f);
 			moveVector = (targetPosition - refTransform.position).normalized;
 			movePassTime = 0.0f;
-			// Atan of z/x loses the left half-plane and divides by zero when x is 0.
-			moveAngle = Mathf.Atan(moveVector.z / moveVector.x) * rad2Deg;
+			// Atan2 keeps the full heading, kept in the range 0..360.
+			moveAngle = Mathf.Atan2(moveVector.z, moveVector.x) * rad2Deg;
+			if(moveAngle < 0.0f)
+			{
+				moveAngle += 360.0f;
+			}
 		}
 		
 		if(moveVector != Vector3.zero)
