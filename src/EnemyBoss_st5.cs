@@ -400,7 +400,7 @@ public class EnemyBoss_st5 : EnemyBoss {
 		int num = childPrefab.Length;
 		for( int i = 0; i < num; i++ )
 		{
-			if( childPrefab[i] != null )
+			if( childPrefab[i] != null && refChildPartObject[i] != null )
 			{
 				refChildPartObject[i].SendMessage("SetInvalidFlag", false);
 			}
@@ -424,7 +424,7 @@ public class EnemyBoss_st5 : EnemyBoss {
 		int num = childPrefab.Length;
 		for( int i = 0; i < num; i++ )
 		{
-			if( childPrefab[i] != null )
+			if( childPrefab[i] != null && refChildPartObject[i] != null )
 			{
 				refChildPartObject[i].SendMessage("SetInvalidFlag", true);
 			}
