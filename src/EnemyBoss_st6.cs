@@ -308,9 +308,8 @@ public class EnemyBoss_st6 : EnemyBoss {
 				if( attackerTimer < 0 ){
 					// 攻撃制御を開始
 					int[] attackerIndex = new int[]{ 6,7,8,9,12,13,14,15};
-					// Only the first six entries are used, so guns 14 and 15 never fire in this
-					// volley.
-					int attackerIndexNum = 6;
+					// All eight entries are used, so every missile gun fires in this volley.
+					int attackerIndexNum = 8;
 
 					attackerTimer = 1.5f;
 					attackerState = 0;
