@@ -824,7 +824,7 @@ public class EnemyBoss_st8 : EnemyBoss
 			if ( attackPositionTransform [ringPositions [i]] == null )
 				continue;
 
-			for ( int j = 0; j < 8; j++ ) {
+			for ( int j = 0; j < 6; j++ ) {
 				// Angles are 0, 60 and onward in 60-degree steps; ringState adds 30 on every other
 				// volley so the gaps alternate.
 				CreateRing ( attackPositionTransform [ringPositions [i]], j * 60.0f + ringState * 30 );
