@@ -96,6 +96,7 @@ public class EnemyGroup15 : EnemyGroup
 		}
 		frameCount = 0;
 		nextRouteId = 0;
+		isOneLoop = false;
 		
 		// 出現地点の設定(幅は±1で？)
 		float	left    = MyMath.GetScreenLeftOfWorld();	// 左端
@@ -106,7 +107,7 @@ public class EnemyGroup15 : EnemyGroup
 		appearPosition.y = 0.0f;
 		
 		// 出現地点に合わせる
-		int	routeLength = route.Length;
+		int	routeLength = route[0].Length;
 		for(int i=0; i<enemyGroupNum; i++)
 		{
 			for(int j=0; j<routeLength; j++)
