@@ -94,6 +94,7 @@ public class EnemyGroup16 : EnemyGroup
 		}
 		frameCount = 0;
 		nextRouteId = 0;
+		isOneLoop = false;
 
 		// 出現地点の設定(幅は±1で？)
 		float	left    = MyMath.GetScreenLeftOfWorld();	// 左端
@@ -104,7 +105,7 @@ public class EnemyGroup16 : EnemyGroup
 		appearPosition.y = 0.0f;
 
 		// 出現地点に合わせる
-		int	routeLength = route.Length;
+		int	routeLength = route[0].Length;
 		for(int i=0; i < routeLength; i++)
 		{
 			route[0][i] = appearPosition;
