@@ -197,8 +197,7 @@ public class EnemyMiddle00 : Enemy
 				sc.Init(shotVelocity, pos, GameManager.GetPlayerTransform());
 			}
 			
-			// The state only advances from 0, so every later call stays in state 1 and fires the
-			// aimed spread.
+			// The state advances from 0 to 1, so the next call fires the aimed spread.
 			attackState++;
 		}
 		else if(attackState == 1)
@@ -212,6 +211,9 @@ public class EnemyMiddle00 : Enemy
 			// The spread is centred on the angle to the player, with 60 degrees between ways and
 			// attackNumWay ways (3 for this type).
 			CreateShotWay(60.0f);
+
+			//次回はホーミング弾
+			attackState = 0;
 		}
 	}
 	
@@ -227,7 +229,7 @@ public class EnemyMiddle00 : Enemy
 		if(attackState == 0)
 		{
 			//上に発射
-			playerAngle = 270;
+			playerAngle = 90;
 			CreateShotWay(width);
 		}
 		else if(attackState == 1)

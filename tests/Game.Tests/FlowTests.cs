@@ -30,6 +30,10 @@ namespace Game.Tests
 						Until(r, () => boss == null || GameObject.FindGameObjectsWithTag("AttackEnemy").Any(s => s.name == shot && (s.transform.position - boss.transform.position).magnitude < 1), 1200);
 						Assert.True(boss != null);
 					}
+					// The last kind's volleys go up, sideways and down in turn.
+					GameObject third = GameObject.Find("middle_boss_03(Clone)");
+					Until(r, () => third == null || GameObject.FindGameObjectsWithTag("AttackEnemy").Any(s => s.name == "EnemyAttack(Clone)" && s.GetComponent<Rigidbody>().velocity.z > 0.9f * s.GetComponent<Rigidbody>().velocity.magnitude), 1200);
+					Assert.True(third != null);
 					Assert.Empty(Host.Errors);
 				}
 			});
