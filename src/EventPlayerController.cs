@@ -127,6 +127,12 @@ public class EventPlayerController : PlayerController {
 				}
 			}
 
+			if( input == 2 ){
+				if( isNoOption ){
+					return 0;
+				}
+			}
+
 			if( input == 3 ){
 				if( isNoAttack || isNoBom ){
 					return 0;
