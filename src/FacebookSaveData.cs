@@ -82,6 +82,15 @@ public class FacebookSaveData
 		catch( Exception )
 		{
 			Debug.Log( "FacebookSaveData: LoadError" );
+			if ( CheckNull( m_Body ) )
+			{
+				m_Body = new SaveBody();
+				m_Body.RequestData = new List<FacebookRequestData>();
+				m_Body.PleadIds    = new List<string>();
+				m_Body.InviteIds   = new List<string>();
+				m_Body.InviteUrl   = new List<string>();
+				m_Body.InviteName  = new List<string>();
+			}
 		}
 	}
 	static bool CheckNull( object obj )
