@@ -165,8 +165,9 @@ public class Fade {
 			fadeA = 0.0f;
 		} else {
 
-			// Stop leaves fadeA and isRun as they were.
+			// Stop leaves fadeA as it was and clears isRun.
 			fadeDirection = EnumFade.FADE_STOP;
+			isRun = false;
 		}
 	}
 	
@@ -234,7 +235,7 @@ public class Fade {
 	//--------------------------
 	public static void RequestFadeOutBlack() {
 		SetFadeColor(0, 0, 0);
-		FadeRequest( EnumFade.FADE_IN, DEFAULT_FADE_TIME );
+		FadeRequest( EnumFade.FADE_OUT, DEFAULT_FADE_TIME );
 	}
 
 	public static void RequestFadeInWhite(float time) {
@@ -249,12 +250,12 @@ public class Fade {
 
 	public static void RequestFadeOutWhite(float time) {
 		SetFadeColor(1, 1, 1);
-		FadeRequest( EnumFade.FADE_IN, time );	
+		FadeRequest( EnumFade.FADE_OUT, time );	
 	}
 	
 	public static void RequestFadeOutBlack(float time) {
 		SetFadeColor(0, 0, 0);
-		FadeRequest( EnumFade.FADE_IN, time );
+		FadeRequest( EnumFade.FADE_OUT, time );
 	}
 
 
