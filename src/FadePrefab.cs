@@ -160,6 +160,7 @@ public class FadePrefab : MonoBehaviour {
 			fadeA         = 0.0f;
 		} else {
 			fadeDirection = EnumFade.FADE_STOP;
+			isRun = false;
 		}
 	}
 	
@@ -221,7 +222,7 @@ public class FadePrefab : MonoBehaviour {
 	//--------------------------
 	public void RequestFadeOutBlack() {
 		SetFadeColor(0, 0, 0);
-		FadeRequest( EnumFade.FADE_IN );
+		FadeRequest( EnumFade.FADE_OUT );
 	}
 	
 	public void RequestFadeInWhite(float time) {
@@ -236,12 +237,12 @@ public class FadePrefab : MonoBehaviour {
 
 	public void RequestFadeOutWhite(float time) {
 		SetFadeColor(1, 1, 1);
-		FadeRequest( EnumFade.FADE_IN, time );	
+		FadeRequest( EnumFade.FADE_OUT, time );	
 	}
 	
 	public void RequestFadeOutBlack(float time) {
 		SetFadeColor(0, 0, 0);
-		FadeRequest( EnumFade.FADE_IN, time );
+		FadeRequest( EnumFade.FADE_OUT, time );
 	}
 	
 	public void RequestFadeALL(float time) {
