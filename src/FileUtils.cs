@@ -75,7 +75,7 @@ public class FileUtils {
 		using (AndroidJavaClass cUnity = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
 			using (AndroidJavaObject currentActivity = cUnity.GetStatic<AndroidJavaObject>("currentActivity"))
 				using (AndroidJavaObject context = currentActivity.Call<AndroidJavaObject>("getExternalCacheDir"))
-					return context.Call<string>("getCanonicalPath");
+					return context != null ? context.Call<string>("getCanonicalPath") : Application.temporaryCachePath;
 	}
 
 

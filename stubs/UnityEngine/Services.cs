@@ -145,6 +145,7 @@ namespace UnityEngine
 		public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
 		public static bool isPlaying { get { return true; } }
 		public static string persistentDataPath { get { return Host.DataPath; } }
+		public static string temporaryCachePath { get { return Path.Combine(Host.DataPath, "cache"); } }
 		public static string loadedLevelName { get { return Host.activeScene; } }
 		public static void OpenURL(string url) { Host.Output("open url: " + url); }
 		public static void Quit() { Host.QuitRequested = true; }
