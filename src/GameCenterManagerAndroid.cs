@@ -251,7 +251,7 @@ public class GameCenterManagerAndroid : MonoBehaviour {
 	{
 		// シグネチャー作成時に利用するデータ
 		string httpMethod = func.Trim();										// HTTPメソッド
-		string timestamp = DateTime.Now.Millisecond.ToString();					// タイムスタンプ
+		string timestamp = ((long)(DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds).ToString();	// タイムスタンプ
 		string productKey = PRODUCT_KEY;										// 作成したSDKのプロダクトキー
 		string productSecret = PRODUCT_SECRET;									// 作成したSDKのプロダクトシークレット
 		string nonce = Guid.NewGuid().ToString(); 								// リクエスト毎に一意にする値
