@@ -9,6 +9,7 @@ public class ItemBox : MonoBehaviour
 	private GameObject itemPrefab;		//item生成用
 	private GameObject itemObject;		//生成したitem
 	private MonoBehaviour itemScript;	//生成したitemのスクリプトを取得
+	private Collider itemCollider;		//生成したitemのコリジョン
 	private Vector3 itemOffset;			//item生成座標のOffset
 
 	private Transform refTransform;		//参照用のトランスフォーム
@@ -45,13 +46,16 @@ public class ItemBox : MonoBehaviour
 		refTransform.position = pos;
 		
 		//Item出現時
-		if (state == 0){
+		if (state == 0 && itemObject != null){
 			itemObject.transform.position = pos + itemOffset;
 			// The item rides with the box and its script stays off until the box nears the far
 			// edge of the screen (90% of screen top).
 			if(pos.z >= limitZ){
 				//コリジョン有効
 				itemScript.enabled = true;
+				if(itemCollider != null){
+					itemCollider.enabled = true;
+				}
 				state++;
 			}
 		}
@@ -81,6 +85,10 @@ public class ItemBox : MonoBehaviour
 
 		//コリジョン無効
 		itemScript.enabled = false;		
+		itemCollider = itemObject.GetComponent<Collider>();
+		if(itemCollider != null){
+			itemCollider.enabled = false;
+		}
 		
 		//登録
 		for(int i = 0, length = createItemObject.Length; i < length; i++){
