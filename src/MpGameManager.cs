@@ -494,7 +494,7 @@ public class MpGameManager : MonoBehaviour {
 
 	public static void AddExperience(int exp)
 	{
-		sExp += (int)(exp+ (exp/10.0f) * ( sGameRank -1));
+		sExp += (exp > 0) ? (int)(exp+ (exp/10.0f) * ( sGameRank -1)) : exp;
 	}
 
 	public static void SetControllerType(int type)
