@@ -82,8 +82,8 @@ public class MyButton {
 		
 		if(isRun == false) { return; }
 		
-		// Only textures[0], the off image, is drawn, whatever the state.
-		Draw.DrawTexture(position, textures[0]);
+		// textures[state] is drawn: the off image at state 0, the on image at state 1.
+		Draw.DrawTexture(position, textures[state]);
 	}
 
 	public Rect	GetPosition()	{ return position; }
