@@ -86,9 +86,9 @@ public class MyInput
 	//マウスのボタンがダブルクリック
 	public static bool GetMouseDoubleClick( int mouseButton )
 	{
-		// A double click here needs a press on this frame and on the frame just before it, within
+		// A double click here needs a press on this frame and an earlier press within
 		// 0.4 seconds.
-		if ( nowMouseClick[mouseButton] != 1 || lastMouseClick[mouseButton] != 1 ) {
+		if ( nowMouseClick[mouseButton] != 1 ) {
 			return false;
 		}
 		if ( Time.time - lastTimeClick[mouseButton] > 0.4f ) {
