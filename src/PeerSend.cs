@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using System.Globalization;
 
 public class PeerSend : MonoBehaviour
 {
@@ -59,7 +60,7 @@ public class PeerSend : MonoBehaviour
 		while( GameKitManager.isConnected() )
 		{
 			// 操作をしてスマホからPCにデータを送る
-			string touchData = m_PlayerPos.x + "," + m_PlayerPos.z;
+			string touchData = m_PlayerPos.x.ToString(CultureInfo.InvariantCulture) + "," + m_PlayerPos.z.ToString(CultureInfo.InvariantCulture);
 
 			// データを受け取るキャラクター宛に送る
 			GameKitBinding.sendData( "PeerSend", "SetOtherPlayerPos", touchData, false );
@@ -74,8 +75,8 @@ public class PeerSend : MonoBehaviour
 		string[] strKeyValue = param.Split(new char[] { ',' });
 		if( strKeyValue.Length == 2 )
 		{
-			float x = float.Parse(strKeyValue[0]);
-			float y = float.Parse(strKeyValue[1]);
+			float x = float.Parse(strKeyValue[0], CultureInfo.InvariantCulture);
+			float y = float.Parse(strKeyValue[1], CultureInfo.InvariantCulture);
 			Vector3 playerPos = new Vector3(x,0,y) ;
 			m_OtherPlayerPos = playerPos;
 		}
