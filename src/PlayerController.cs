@@ -1215,7 +1215,7 @@ public class PlayerController : MonoBehaviour {
 				////////// オプションを従わせる
 				// 左オプション
 				int routeEnd = movedRoute.Length - 1;
-				nextRoute = 0;
+				nextRoute = routeEnd;
 				movedRoute[routeEnd] = refTransform.position;
 				
 				// オプションの個数分だけめぐる
