@@ -269,7 +269,7 @@ public class PlayerData
 		try
 		{
 			//セーブファイルを作成
-			stream 	=	new FileStream( GetPath() + SAVE_FILE_NAME, FileMode.Create, FileAccess.Write );
+			stream 	=	new FileStream( GetPath() + SAVE_FILE_NAME + ".tmp", FileMode.Create, FileAccess.Write );
 			writer	=	new BinaryWriter( stream );
 			
 			int num	=	(int)DATA_KEY.MAX;
@@ -293,6 +293,13 @@ public class PlayerData
 					writer.Write( playerUserData[i] );
 				}
 			}
+			
+			writer.Flush();
+			stream.Close();
+			stream	=	null;
+			writer	=	null;
+			File.Copy( GetPath() + SAVE_FILE_NAME + ".tmp", GetPath() + SAVE_FILE_NAME, true );
+			File.Delete( GetPath() + SAVE_FILE_NAME + ".tmp" );
 		}
 		catch( System.Exception e )
 		{
