@@ -145,7 +145,7 @@ public class SubValcan01 : AttackBase
                     // Adding 90 degrees to the aim heading gives a point beside the firing line,
                     // so shots come out in parallel lanes.
                     dis = Mathf.Atan2(ve.x, ve.z) + 3.1415927f / 2;
-                    dis = Mathf.Clamp(dis, -3.1415927f, 3.1415927f);
+                    RADREV(ref dis);
 
                     pos.x += MyMath.t_Sin(dis) * playerToRadius;
                     pos.z += MyMath.t_Cos(dis) * playerToRadius;
@@ -157,7 +157,7 @@ public class SubValcan01 : AttackBase
                     ve = this.valcanMove.normalized;
 
                     dis = Mathf.Atan2(ve.x, ve.z) - 3.1415927f / 2;
-                    dis = Mathf.Clamp(dis, -3.1415927f, 3.1415927f);
+                    RADREV(ref dis);
 
                     pos.x += MyMath.t_Sin(dis) * playerToRadius;
                     pos.z += MyMath.t_Cos(dis) * playerToRadius;
