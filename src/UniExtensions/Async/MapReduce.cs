@@ -39,15 +39,17 @@ namespace UniExtensions.Async{
 	                        continue;
 	                    }
 	                    
-	                    // An IndexOutOfRangeException from a read or a task is ignored and the
-	                    // loop goes on; any other exception is logged and ends this worker's
-	                    // thread.
+	                    // An IndexOutOfRangeException from a read is ignored and the loop goes
+	                    // on; any other exception, including any from a task, is logged and ends
+	                    // this worker's thread.
+	                    Action task;
 	                    try {
-	                        var task = tasks.Read();
-	                        task();
+	                        task = tasks.Read();
 	                    }
 	                    catch (IndexOutOfRangeException) {
+	                        continue;
 	                    }
+	                    task();
 	                }
 	            }
 	            catch (System.Exception e) {
