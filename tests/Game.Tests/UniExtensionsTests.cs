@@ -82,6 +82,7 @@ namespace Game.Tests
 			b.Write(1); b.Write(2); b.Write(3);
 			Assert.Equal(new[] { 1, 2 }, new[] { b.Read(), b.Read() });
 			b.Write(4); b.Write(5);
+			Assert.Equal(3, b.Count);
 			Assert.Equal(new[] { 3, 4, 5 }, new[] { b.Read(), b.Read(), b.Read() });
 			Assert.True(b.Empty);
 		}

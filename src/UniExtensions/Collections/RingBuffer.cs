@@ -24,12 +24,12 @@ namespace UniExtensions.Collections
 	    
 	    public void Write(T item) {
 	        buffer[Tail] = item;
-	        ++Tail;
+	        ++tail;
 	    }
 	    
 	    public T Read() {
 	        var item = buffer[Head];
-	        ++Head;
+	        ++head;
 	        
 	        if (Head == Tail) {
 	            Reset();
@@ -60,14 +60,14 @@ namespace UniExtensions.Collections
 	    
 	    public int Count {
 	        get {
-	            // Uses the raw counters, while Empty compares the wrapped slots.
+	            // Uses the raw counters, as does Empty.
 	            return tail - head;
 	        }
 	    }
 	    
 	    public bool Empty {
 	        get {
-	            return Head == Tail;
+	            return head == tail;
 	        }
 	    }
 	}
