@@ -10,6 +10,7 @@ static private bool retina_window2_flg; // 超広アスペクト機種
 static private bool drag_flg;
 static private float	scroll_offset_y;
 static private float	drag_pos_y;
+static private float	drag_start_y;
 static private float	SCREEN_SCALE = 1.0f;
 static private	float	SCREEN_OFFSET_Y = -(260.0f);
 static private	float	SCROLL_WINDOW_RECT_HEIGHT = (620.0f);
@@ -716,9 +717,10 @@ UIPanel		pn;
 		if (drag_flg == false) {
 			drag_flg = true;
 			drag_pos_y = touch_pos.y;
+			drag_start_y = touch_pos.y;
 			button_select_flg = true;
 		} else {
-			if( Mathf.Abs(drag_pos_y - touch_pos.y) > 20.0f ) {
+			if( Mathf.Abs(drag_start_y - touch_pos.y) > 20.0f ) {
 				button_select_flg = false;
 			}
 			// The list moves by the finger's vertical movement since the last frame, then is
@@ -772,6 +774,7 @@ public static void update()
 				config_return_title = true;
 			}
 		}
+		return;
 	}
 
 	touch_pos = Input.mousePosition;

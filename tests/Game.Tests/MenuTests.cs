@@ -90,6 +90,11 @@ namespace Game.Tests
 					Assert.Equal("button_easy_on", SpriteOf("button_difficulty_spr1"));
 					r.TapOn("button_difficulty_spr3").TapOn("sound_tap[1]").TapOn("v_control_setting0").TapOn("display_setting1");
 					r.Do("down 320 300", "move 320 400", "move 320 520", "up").TapOn("position_setting0");
+					// A slow drag from a button scrolls the list, and its release leaves the button as it was.
+					Vector2 p = r.S.Where("display_setting0");
+					r.Do("down " + p.x + " " + p.y);
+					for (int dy = 10; dy <= 60; dy += 10) r.Do("move " + p.x + " " + (p.y - dy));
+					r.Do("up");
 					Assert.Equal("button_hard_on", SpriteOf("button_difficulty_spr3"));
 					Assert.Equal("button_easy_off", SpriteOf("button_difficulty_spr1"));
 					Assert.Equal(6, Session.VisibleSprites().Count(v => v.Name == "sound_level_gauge1"));
