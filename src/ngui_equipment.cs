@@ -1309,9 +1309,9 @@ public class ngui_equipment : MonoBehaviour
             }
             else
             {
-                // At one below the maximum the gray cost is shown as zero instead of the real
-                // cost.
-                if (weapon_level[kind] >= WEAPON_LEVEL_MAX - 1)
+                // At the maximum the gray cost is shown as zero, since no further level-up
+                // exists.
+                if (weapon_level[kind] >= WEAPON_LEVEL_MAX)
                 {
                     set_score(NUM_KIND.WEAPON_00 + i_, FONT_TYPE.GRAY, 0);
                 }

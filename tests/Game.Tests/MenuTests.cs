@@ -207,7 +207,12 @@ namespace Game.Tests
 					Assert.Equal("", Shown("dialog_spr", "frame_"));
 					r.TapOn("button_back_spr").Do("wait 5").TapOn("button_yesno_spr_yes").Do("wait 80");
 					Assert.Equal("title", Host.ActiveSceneName);
-					r.TapOn("button[0]").Do("wait 90").TapOn("plane_weapon_0");
+					// At level 5 the last level-up, out of reach, still shows its cost in gray.
+					PlayerData.GetInstance().Set((int)PlayerData.DATA_KEY.SUB_LEVEL_5, 4);
+					r.TapOn("button[0]").Do("wait 90");
+					Assert.Equal("level_5", SpriteOf("level_spr_0"));
+					Assert.Equal("0001600", Shown("weapon_exp_score_spr0", "num_g_"));
+					r.TapOn("plane_weapon_0");
 					r.Do("wait 200");
 					Assert.Equal(6, GameManager.GetWeapon());
 					Assert.Equal("play", Host.ActiveSceneName);
