@@ -729,11 +729,7 @@ public class ngui_events : MonoBehaviour {
 				UIWidget widget=(UIWidget)obj.GetComponent("UIWidget");	
 				// Items whose widget is not currently visible, because they are clipped out of the
 				// scroll window, are not matched.
-				if(widget.visibleFlag==0){
-					continue;
-				}
-				
-				if(work_str=="plate_event_name"+i){
+				if(widget.visibleFlag!=0 && work_str=="plate_event_name"+i){
 					event_no=i;
 					MySound.Play(MySound.SOUND_LIST.SE_SELECT,MySound.SOUND_MENU.ONCE);
 					if((event_list[i]&EVENT_LIST_OPEN_BIT)==0){

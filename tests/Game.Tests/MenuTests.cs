@@ -176,6 +176,11 @@ namespace Game.Tests
 					r.TapOn("button[3]").Do("wait 60");
 					r.TapOn("button_trophy_12").Do("wait 12");
 					Assert.Equal("eventselect", Host.ActiveSceneName);
+					// Scrolled so that the open event's name plate is clipped and its trophies still show.
+					r.Do("down 320 600");
+					for (int dy = 10; dy <= 60; dy += 10) r.Do("move 320 " + (600 + dy));
+					r.Do("up", "wait 12");
+					Assert.DoesNotContain(Session.VisibleSprites(), v => v.Name == "plate_event_name0");
 					r.TapOn("button_trophy_3").Do("wait 60");
 					Assert.Equal("event", Host.ActiveSceneName);
 					Assert.IsType<Event08>(GameManager.GetEventClass());
