@@ -877,10 +877,10 @@ public class ngui_interface : MonoBehaviour {
 		int temp_time = time;
 		int num;
 		int[] keta = new int[]{ 1000 , 100 ,10 , 1};
-		if(temp_time > 9999){temp_time = 9999;}
+		if(temp_time > 5999){temp_time = 5999;}
 		// Seconds are converted to an MMSS value for four digit sprites. For example, 125 becomes
-		// 2*100+5 = 205, shown "0205". The 9999 clamp is applied before conversion, so minutes can
-		// exceed 99 only as a leading digit overflow.
+		// 2*100+5 = 205, shown "0205". The 5999 clamp is applied before conversion, so the display
+		// stops at 99 minutes 59 seconds.
 		temp_time = (temp_time/60) * 100 + temp_time%60;
 		for(i=0;i<4;i++){
 			num = temp_time / keta[i];
@@ -963,7 +963,7 @@ public class ngui_interface : MonoBehaviour {
 			icon_bom[1].SetActiveRecursively(flg);
 			icon_bom[2].SetActiveRecursively(flg);
 			
-			button_bom_spr.SetActiveRecursively(flg);
+			button_bom_spr.SetActiveRecursively(flg && button_disp_flg);
 			
 			popup_update_exp_disp_off();
 			break;

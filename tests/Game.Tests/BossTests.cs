@@ -32,6 +32,8 @@ namespace Game.Tests
 			using (Run r = new Run("play"))
 			{
 				GameManager.DebugSetStageNumber(int.Parse(steps[0]));
+				// The on-screen buttons are hidden in config.
+				PlayerData.GetInstance().Set((int)PlayerData.DATA_KEY.CONFIG_PARAM, 5);
 				Host.LoadScene("play");
 				GameManager.DebugSetPlayerMuteki(true);
 				EnemyGenerator gen = GameManager.GetEnemyGenerator();
@@ -45,6 +47,8 @@ namespace Game.Tests
 				Until(r, () => Camera.main.GetComponent<Animation>().IsPlaying("Boss_camera"), 600);
 				Until(r, () => GameObject.Find("BossAppearSequence(Clone)") == null, 600);
 				Assert.True(boss.activeSelf);
+				// The HUD shown again after the warning keeps them hidden.
+				Assert.DoesNotContain(Session.VisibleSprites(), s => s.Name.StartsWith("button_"));
 
 				foreach (string step in steps.Skip(1))
 				{
