@@ -152,23 +152,23 @@ public class ngui_equipment : MonoBehaviour
         // Overwritten immediately by the saved value below.
         total_exp = 10000;
 
-        total_exp = PlayerData.GetInstance().Get(3);
-        keep_total_exp = PlayerData.GetInstance().Get(4);
+        total_exp = PlayerData.GetInstance().Get((int)PlayerData.DATA_KEY.EXP);
+        keep_total_exp = PlayerData.GetInstance().Get((int)PlayerData.DATA_KEY.TOTAL_EXP);
 
         weapon_level = new int[WEAPON_MAX];
 
         // Saved levels are zero-based, while weapon_level is one-based in memory so the cost
         // formula and "level_N" sprite names can use it directly; Save subtracts 1 again. Indexed
         // by weapon kind.
-        weapon_level[0] = PlayerData.GetInstance().Get(50) + 1;
-        weapon_level[1] = PlayerData.GetInstance().Get(51) + 1;
-        weapon_level[2] = PlayerData.GetInstance().Get(52) + 1;
-        weapon_level[3] = PlayerData.GetInstance().Get(53) + 1;
-        weapon_level[4] = PlayerData.GetInstance().Get(54) + 1;
-        weapon_level[5] = PlayerData.GetInstance().Get(55) + 1;
-        weapon_level[6] = PlayerData.GetInstance().Get(56) + 1;
-        weapon_level[7] = PlayerData.GetInstance().Get(57) + 1;
-        weapon_level[8] = PlayerData.GetInstance().Get(58) + 1;
+        weapon_level[0] = PlayerData.GetInstance().Get((int)PlayerData.DATA_KEY.SUB_LEVEL_0) + 1;
+        weapon_level[1] = PlayerData.GetInstance().Get((int)PlayerData.DATA_KEY.SUB_LEVEL_1) + 1;
+        weapon_level[2] = PlayerData.GetInstance().Get((int)PlayerData.DATA_KEY.SUB_LEVEL_2) + 1;
+        weapon_level[3] = PlayerData.GetInstance().Get((int)PlayerData.DATA_KEY.SUB_LEVEL_3) + 1;
+        weapon_level[4] = PlayerData.GetInstance().Get((int)PlayerData.DATA_KEY.SUB_LEVEL_4) + 1;
+        weapon_level[5] = PlayerData.GetInstance().Get((int)PlayerData.DATA_KEY.SUB_LEVEL_5) + 1;
+        weapon_level[6] = PlayerData.GetInstance().Get((int)PlayerData.DATA_KEY.SUB_LEVEL_6) + 1;
+        weapon_level[7] = PlayerData.GetInstance().Get((int)PlayerData.DATA_KEY.SUB_LEVEL_7) + 1;
+        weapon_level[8] = PlayerData.GetInstance().Get((int)PlayerData.DATA_KEY.SUB_LEVEL_8) + 1;
 
         // Snapshot of the levels on entry, which get_weapon_levelup compares against to report
         // whether the chosen weapon was levelled up during this visit.
@@ -1325,23 +1325,23 @@ public class ngui_equipment : MonoBehaviour
     }
 
     /// <summary>
-    /// Save keys 50 to 58 hold the levels by weapon kind, minus one; key 3 holds the spendable
-    /// points and key 4 the bought total.
+    /// SUB_LEVEL_0 to SUB_LEVEL_8 hold the levels by weapon kind, minus one; EXP holds the
+    /// spendable points and TOTAL_EXP the bought total.
     /// </summary>
     private static void Save()
     {
-        PlayerData.GetInstance().Set(3, total_exp);
-        PlayerData.GetInstance().Set(4, keep_total_exp);
+        PlayerData.GetInstance().Set((int)PlayerData.DATA_KEY.EXP, total_exp);
+        PlayerData.GetInstance().Set((int)PlayerData.DATA_KEY.TOTAL_EXP, keep_total_exp);
 
-        PlayerData.GetInstance().Set(50, weapon_level[0] - 1);
-        PlayerData.GetInstance().Set(51, weapon_level[1] - 1);
-        PlayerData.GetInstance().Set(52, weapon_level[2] - 1);
-        PlayerData.GetInstance().Set(53, weapon_level[3] - 1);
-        PlayerData.GetInstance().Set(54, weapon_level[4] - 1);
-        PlayerData.GetInstance().Set(55, weapon_level[5] - 1);
-        PlayerData.GetInstance().Set(56, weapon_level[6] - 1);
-        PlayerData.GetInstance().Set(57, weapon_level[7] - 1);
-        PlayerData.GetInstance().Set(58, weapon_level[8] - 1);
+        PlayerData.GetInstance().Set((int)PlayerData.DATA_KEY.SUB_LEVEL_0, weapon_level[0] - 1);
+        PlayerData.GetInstance().Set((int)PlayerData.DATA_KEY.SUB_LEVEL_1, weapon_level[1] - 1);
+        PlayerData.GetInstance().Set((int)PlayerData.DATA_KEY.SUB_LEVEL_2, weapon_level[2] - 1);
+        PlayerData.GetInstance().Set((int)PlayerData.DATA_KEY.SUB_LEVEL_3, weapon_level[3] - 1);
+        PlayerData.GetInstance().Set((int)PlayerData.DATA_KEY.SUB_LEVEL_4, weapon_level[4] - 1);
+        PlayerData.GetInstance().Set((int)PlayerData.DATA_KEY.SUB_LEVEL_5, weapon_level[5] - 1);
+        PlayerData.GetInstance().Set((int)PlayerData.DATA_KEY.SUB_LEVEL_6, weapon_level[6] - 1);
+        PlayerData.GetInstance().Set((int)PlayerData.DATA_KEY.SUB_LEVEL_7, weapon_level[7] - 1);
+        PlayerData.GetInstance().Set((int)PlayerData.DATA_KEY.SUB_LEVEL_8, weapon_level[8] - 1);
 
         Debug.Log("SAVE WEAPON LEVEL [0] " + (weapon_level[0] - 1));
         Debug.Log("SAVE WEAPON LEVEL [1] " + (weapon_level[1] - 1));
@@ -1548,7 +1548,7 @@ public class ngui_equipment : MonoBehaviour
     }
     /// <summary>
     /// Derives which weapons are unlocked from the sum of five saved counters, and also stores the
-    /// unlock bitmask (key 63) and the title bitmask.
+    /// unlock bitmask (OPEN_WEAPON_KIND) and the title bitmask.
     /// </summary>
     public static void check_weapon_open()
     {
@@ -1558,11 +1558,11 @@ public class ngui_equipment : MonoBehaviour
 
         weapon_open_flg = 0;
 
-        count += PlayerData.GetInstance().Get(10);
-        count += PlayerData.GetInstance().Get(11);
-        count += PlayerData.GetInstance().Get(12);
-        count += PlayerData.GetInstance().Get(13);
-        count += PlayerData.GetInstance().Get(14);
+        count += PlayerData.GetInstance().Get((int)PlayerData.DATA_KEY.STATUS_0_HOURS);
+        count += PlayerData.GetInstance().Get((int)PlayerData.DATA_KEY.STATUS_1_HOURS);
+        count += PlayerData.GetInstance().Get((int)PlayerData.DATA_KEY.STATUS_2_HOURS);
+        count += PlayerData.GetInstance().Get((int)PlayerData.DATA_KEY.STATUS_3_HOURS);
+        count += PlayerData.GetInstance().Get((int)PlayerData.DATA_KEY.STATUS_4_HOURS);
 
         // Unlock thresholds by list slot: slot n opens once the count reaches kill_boss_counts[n].
         // Slot 0 needs 0, so the first weapon is always open; for example a count of 95 opens
@@ -1612,7 +1612,7 @@ public class ngui_equipment : MonoBehaviour
             int kind = change_weapon_index(no);
             weapons |= (1 << kind);
         }
-        PlayerData.GetInstance().Set(63, weapons);
+        PlayerData.GetInstance().Set((int)PlayerData.DATA_KEY.OPEN_WEAPON_KIND, weapons);
         weapon_open_flg = weapons;
 
         // Forces the slot-0 weapon open in the in-memory mask even though the loop already

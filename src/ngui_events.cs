@@ -886,10 +886,10 @@ public class ngui_events : MonoBehaviour {
 					close_message_window();
 					if(event_start_flg){
 						// Only the open bit is added here; the clear bits already in the word are
-						// kept and the whole word is saved back under key 40+event_no.
+						// kept and the whole word is saved back under EVENT_0+event_no.
 						event_list[event_no]|=EVENT_LIST_OPEN_BIT;
 						PlayerData data=PlayerData.GetInstance();
-						data.Set(40 +event_no,event_list[event_no]);
+						data.Set((int)PlayerData.DATA_KEY.EVENT_0 + event_no,event_list[event_no]);
 						data.Save();
 						set_param();
 					}
@@ -926,9 +926,9 @@ public class ngui_events : MonoBehaviour {
 			// within 0 to 31, and the open bit 0x0020 is left as it was.
 			event_list[event_no]|=(1<<(level_no&0x1f));
 			PlayerData data=PlayerData.GetInstance();
-			// Progress for stage N is stored under key 40+N, the same key check_event_open reads
-			// back, so keys 40 to 49 hold the ten stage words.
-			data.Set(40 +event_no,event_list[event_no]);
+			// Progress for stage N is stored under EVENT_0+N, the same key check_event_open reads
+			// back, so EVENT_0 to EVENT_9 hold the ten stage words.
+			data.Set((int)PlayerData.DATA_KEY.EVENT_0 + event_no,event_list[event_no]);
 			Debug.Log("No."+event_no+" level: "+level_no+"event_list: "+event_list[event_no]);
 
 			data.Save();
@@ -942,7 +942,7 @@ public class ngui_events : MonoBehaviour {
 		PlayerData data=PlayerData.GetInstance();
 		int work_i,weapon_flg;
 
-		weapon_flg=data.Get(63);
+		weapon_flg=data.Get((int)PlayerData.DATA_KEY.OPEN_WEAPON_KIND);
 		Debug.Log("EVENT --- weapon_flg "+weapon_flg);
 			
 		// Rebuilt on every call, so any bits not yet saved are dropped and replaced by stored
@@ -955,7 +955,7 @@ public class ngui_events : MonoBehaviour {
 			
 			// The array is freshly allocated and zero, so this OR just loads the saved word for
 			// the stage.
-			event_list[i]|=data.Get(40+i);
+			event_list[i]|=data.Get((int)PlayerData.DATA_KEY.EVENT_0 + i);
 
 		}
 
@@ -976,11 +976,11 @@ public class ngui_events : MonoBehaviour {
                     event_list[i] |= EVENT_LIST_OPEN_BIT;
                     break;
                 case 1:     //Ç…Åªìú
-                    // The loop reads the same key 64 on every pass, so it acts as a single test:
-                    // stage 1 opens whenever key 64 is nonzero.
+                    // The loop reads the same key on every pass, so it acts as a single test:
+                    // stage 1 opens whenever EVENT_02_FLAG is nonzero.
                     for (n = 0; n < 5; n++)
                     {
-                        work_i = data.Get(64);
+                        work_i = data.Get((int)PlayerData.DATA_KEY.EVENT_02_FLAG);
                         if (work_i != 0)
                         {
                             event_list[i] |= EVENT_LIST_OPEN_BIT;
@@ -989,14 +989,14 @@ public class ngui_events : MonoBehaviour {
                     }
                     break;
                 case 2:     //ÇøÇ·ÇÒÇ±ÇÎÇøÇ·ÇÒ
-                    work_i = data.Get(31);
+                    work_i = data.Get((int)PlayerData.DATA_KEY.STATUS_1_LOOP);
                     if (work_i > 1)
                     {
                         event_list[i] |= EVENT_LIST_OPEN_BIT;
                     }
                     else
                     {
-                        work_i = data.Get(36);
+                        work_i = data.Get((int)PlayerData.DATA_KEY.STATUS_1_STAGE);
                         if (work_i >= 8)
                         {
                             event_list[i] |= EVENT_LIST_OPEN_BIT;
@@ -1008,14 +1008,14 @@ public class ngui_events : MonoBehaviour {
                     }
                     break;
                 case 3:     //ó`ï ñåê_Ç≤
-                    work_i = data.Get(32);
+                    work_i = data.Get((int)PlayerData.DATA_KEY.STATUS_2_LOOP);
                     if (work_i > 1)
                     {
                         event_list[i] |= EVENT_LIST_OPEN_BIT;
                     }
                     else
                     {
-                        work_i = data.Get(37);
+                        work_i = data.Get((int)PlayerData.DATA_KEY.STATUS_2_STAGE);
                         if (work_i >= 8)
                         {
                             event_list[i] |= EVENT_LIST_OPEN_BIT;
@@ -1039,14 +1039,14 @@ public class ngui_events : MonoBehaviour {
                     }
                     break;
                 case 6:     //1000îN
-                    work_i = data.Get(33);
+                    work_i = data.Get((int)PlayerData.DATA_KEY.STATUS_3_LOOP);
                     if (work_i > 1)
                     {
                         event_list[i] |= EVENT_LIST_OPEN_BIT;
                     }
                     else
                     {
-                        work_i = data.Get(38);
+                        work_i = data.Get((int)PlayerData.DATA_KEY.STATUS_3_STAGE);
                         if (work_i >= 8)
                         {
                             event_list[i] |= EVENT_LIST_OPEN_BIT;
@@ -1058,7 +1058,7 @@ public class ngui_events : MonoBehaviour {
                     }
                     break;
                 case 7:     //Ç»Ç©Ç‡Ç∆Ç«100
-                    work_i = data.Get(65);
+                    work_i = data.Get((int)PlayerData.DATA_KEY.EVENT_08_FLAG);
                     if (work_i != 0)
                     {
                         event_list[i] |= EVENT_LIST_OPEN_BIT;
@@ -1077,17 +1077,18 @@ public class ngui_events : MonoBehaviour {
                     }
                     break;
                 case 9:     //éOò_ÉCÉxÉì
-                    // Opens if any of keys 30 to 34 is above 1, or any of keys 35 to 39 is at
-                    // least 8, the same pair of tests used for stages 2, 3 and 6 on single keys.
+                    // Opens if any of STATUS_0_LOOP to STATUS_4_LOOP is above 1, or any of STATUS_0_STAGE to
+                    // STATUS_4_STAGE is at least 8, the same pair of tests used for stages 2, 3 and 6 on
+                    // single keys.
                     for (n = 0; n < 5; n++)
                     {
-                        work_i = data.Get(30 + n);
+                        work_i = data.Get((int)PlayerData.DATA_KEY.STATUS_0_LOOP + n);
                         if (work_i > 1)
                         {
                             event_list[i] |= EVENT_LIST_OPEN_BIT;
                             break;
                         }
-                        work_i = data.Get(35 + n);
+                        work_i = data.Get((int)PlayerData.DATA_KEY.STATUS_0_STAGE + n);
                         if (work_i >= 8)
                         {
                             event_list[i] |= EVENT_LIST_OPEN_BIT;

@@ -102,9 +102,9 @@ public class ngui_interface : MonoBehaviour {
 		mini_screen_flg = true;
 
 		PlayerData pd = PlayerData.GetInstance();
-		// Slot 59 holds config bits. One bit hides the on-screen buttons and another mirrors the
+		// CONFIG_PARAM holds config bits. One bit hides the on-screen buttons and another mirrors the
 		// pad to the right side.
-		int config_flg = pd.Get(59);
+		int config_flg = pd.Get((int)PlayerData.DATA_KEY.CONFIG_PARAM);
 		if( (config_flg & PlayerData.CONFIG_BUTTON_DISP_MASK) != 0){
 			button_disp_flg = true;
 		}

@@ -506,7 +506,7 @@ public class ngui_status : MonoBehaviour
 		var player = PlayerData.GetInstance();
 		// Bit n of this value marks the weapon with device index n as unlocked; slot 0 skips the
 		// check and is always drawn as unlocked.
-		int weapon_flg = player.Get(63);
+		int weapon_flg = player.Get((int)PlayerData.DATA_KEY.OPEN_WEAPON_KIND);
 		for (i = 0 ; i < 9 ; i ++)
 		{		
 			// The loop index is a display slot; change_weapon_index maps it to the index used for
@@ -680,22 +680,22 @@ public class ngui_status : MonoBehaviour
 	{
 		var player = PlayerData.GetInstance();
 
-		val_exp = player.Get(3) ;
-		val_total_exp = player.Get(4) ;
+		val_exp = player.Get((int)PlayerData.DATA_KEY.EXP) ;
+		val_total_exp = player.Get((int)PlayerData.DATA_KEY.TOTAL_EXP) ;
 		// Every per-difficulty entry is read at base + val_level, not the level argument, so
 		// callers must set val_level before calling; the level argument is not read. Bases step by
-		// 5 because there are five difficulties, e.g. high score for difficulty 2 is entry 7.
-		val_stage_num =  player.Get(35 + val_level) ;
-		val_high_score = player.Get(5 + val_level) ;
-		val_event = player.Get(25 + val_level) ;
-		val_time_hour = player.Get(10 + val_level) ;
+		// 5 because there are five difficulties, e.g. high score for difficulty 2 is STATUS_2_HISCORE.
+		val_stage_num =  player.Get((int)PlayerData.DATA_KEY.STATUS_0_STAGE + val_level) ;
+		val_high_score = player.Get((int)PlayerData.DATA_KEY.STATUS_0_HISCORE + val_level) ;
+		val_event = player.Get((int)PlayerData.DATA_KEY.STATUS_0_EVENT + val_level) ;
+		val_time_hour = player.Get((int)PlayerData.DATA_KEY.STATUS_0_HOURS + val_level) ;
 		// The stored play time is in minutes: 625 gives hour 10 and minute 25.
 		val_time_min = val_time_hour%60;
 		val_time_hour = val_time_hour/60;
-		val_times = player.Get(15 + val_level) ;
-		val_enemys = player.Get(20 + val_level) ;
-		val_stage_loop = player.Get(30 + val_level) ;
-		val_stage_num = player.Get(35 + val_level) ;
+		val_times = player.Get((int)PlayerData.DATA_KEY.STATUS_0_TIMES + val_level) ;
+		val_enemys = player.Get((int)PlayerData.DATA_KEY.STATUS_0_ENEMIES + val_level) ;
+		val_stage_loop = player.Get((int)PlayerData.DATA_KEY.STATUS_0_LOOP + val_level) ;
+		val_stage_num = player.Get((int)PlayerData.DATA_KEY.STATUS_0_STAGE + val_level) ;
 		
 		set_score(0,val_exp);
 		set_score(1,val_total_exp);
@@ -708,7 +708,7 @@ public class ngui_status : MonoBehaviour
 		val_event = 0 ;
 		for (int ix = 0 ; ix < 10 ; ++ix)
 		{
-			int w = player.Get(40 + ix);
+			int w = player.Get((int)PlayerData.DATA_KEY.EVENT_0 + ix);
 			//年事固有フラグ
 			//対象となるれべ
 			if (((w) & 32) != 0 &&
