@@ -87,11 +87,8 @@ public class MyButton {
 	}
 
 	public Rect	GetPosition()	{ return position; }
-	/// <summary>
-	/// The getter names are swapped relative to SetButton: index 0 holds the off texture.
-	/// </summary>
-	public Texture	getOnTexture()	{ return textures[0]; }
-	public Texture	getOffTexture()	{ return textures[1]; }
+	public Texture	getOffTexture()	{ return textures[0]; }
+	public Texture	getOnTexture()	{ return textures[1]; }
 	public bool	IsButton()	{ return isRun; }
 	public void	offButton()	{ isRun = false; }
 	public void	onButton()	{ state = 0; isRun = true; }
