@@ -5,7 +5,7 @@
 using UnityEngine;
 
 /**
- * @class EnemyAttackChare
+ * @class EnemyAttackCharge
  * @brief エネミーの 攻撃 チャージ
  */
 public class EnemyAttackCharge : MonoBehaviour {
