@@ -963,8 +963,6 @@ public class ngui_interface : MonoBehaviour {
 			icon_bom[1].SetActiveRecursively(flg);
 			icon_bom[2].SetActiveRecursively(flg);
 			
-			button_bom_spr.SetActiveRecursively(flg && button_disp_flg);
-			
 			popup_update_exp_disp_off();
 			break;
 		case DISP_MODE.INFO_SCORE:
