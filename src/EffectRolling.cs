@@ -21,12 +21,9 @@ public class EffectRolling : MonoBehaviour
 
 	void Update()
 	{
-		// The angle keeps a running total; only this frame's step is applied as a further
-		// rotation, so the spin stays at a steady speed.
-		float step = rollSpeed * Time.deltaTime * rollDirection;
-		angle += step;
-		
-		float rad = step * deg2Rad;
+		// Only this frame's step is applied as a further rotation, so the spin stays at a steady
+		// speed.
+		float rad = rollSpeed * Time.deltaTime * rollDirection * deg2Rad;
 		
 		refTransform.RotateAround(Vector3.up, rad);
 	}
