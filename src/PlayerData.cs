@@ -268,8 +268,9 @@ public class PlayerData
 		
 		try
 		{
+			string path	=	GetPath() + SAVE_FILE_NAME;
 			//セーブファイルを作成
-			stream 	=	new FileStream( GetPath() + SAVE_FILE_NAME + ".tmp", FileMode.Create, FileAccess.Write );
+			stream 	=	new FileStream( path + ".tmp", FileMode.Create, FileAccess.Write );
 			writer	=	new BinaryWriter( stream );
 			
 			int num	=	(int)DATA_KEY.MAX;
@@ -298,8 +299,8 @@ public class PlayerData
 			stream.Close();
 			stream	=	null;
 			writer	=	null;
-			File.Copy( GetPath() + SAVE_FILE_NAME + ".tmp", GetPath() + SAVE_FILE_NAME, true );
-			File.Delete( GetPath() + SAVE_FILE_NAME + ".tmp" );
+			File.Copy( path + ".tmp", path, true );
+			File.Delete( path + ".tmp" );
 		}
 		catch( System.Exception e )
 		{
