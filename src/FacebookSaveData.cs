@@ -61,18 +61,7 @@ public class FacebookSaveData
 				m_Body = LitJson.JsonMapper.ToObject<SaveBody>( json );
 			}
 		
-			/* 空ならインスタンス作る */
-			if ( CheckNull( m_Body ) )
-			{
-				m_Body = new SaveBody();
-			}	
-			
-			/* 空ならインスタンス作る */
-			if ( CheckNull( m_Body.RequestData ) )	m_Body.RequestData = new List<FacebookRequestData>();
-			if ( CheckNull( m_Body.PleadIds ) )		m_Body.PleadIds    = new List<string>();
-			if ( CheckNull( m_Body.InviteIds ) )	m_Body.InviteIds   = new List<string>();
-			if ( CheckNull( m_Body.InviteUrl ) )	m_Body.InviteUrl   = new List<string>();
-			if ( CheckNull( m_Body.InviteName ) )	m_Body.InviteName  = new List<string>();
+			FillEmpty();
 		
 			/* 招待者データをセットする */
 			for ( int i = 0; i < m_Body.InviteIds.Count; i ++ ) {
@@ -82,16 +71,23 @@ public class FacebookSaveData
 		catch( Exception )
 		{
 			Debug.Log( "FacebookSaveData: LoadError" );
-			if ( CheckNull( m_Body ) )
-			{
-				m_Body = new SaveBody();
-				m_Body.RequestData = new List<FacebookRequestData>();
-				m_Body.PleadIds    = new List<string>();
-				m_Body.InviteIds   = new List<string>();
-				m_Body.InviteUrl   = new List<string>();
-				m_Body.InviteName  = new List<string>();
-			}
+			FillEmpty();
 		}
+	}
+	static void FillEmpty()
+	{
+		/* 空ならインスタンス作る */
+		if ( CheckNull( m_Body ) )
+		{
+			m_Body = new SaveBody();
+		}	
+		
+		/* 空ならインスタンス作る */
+		if ( CheckNull( m_Body.RequestData ) )	m_Body.RequestData = new List<FacebookRequestData>();
+		if ( CheckNull( m_Body.PleadIds ) )		m_Body.PleadIds    = new List<string>();
+		if ( CheckNull( m_Body.InviteIds ) )	m_Body.InviteIds   = new List<string>();
+		if ( CheckNull( m_Body.InviteUrl ) )	m_Body.InviteUrl   = new List<string>();
+		if ( CheckNull( m_Body.InviteName ) )	m_Body.InviteName  = new List<string>();
 	}
 	static bool CheckNull( object obj )
 	{
