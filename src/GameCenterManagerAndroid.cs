@@ -107,12 +107,15 @@ public class GameCenterManagerAndroid : MonoBehaviour {
 	/// </summary>
 	public void SetScore(int rank, int score)
 	{
-		StartCoroutine("SetUser");
-		if(	string.Compare( PlayerData.GetInstance().GetUser( (int)PlayerData.USER_DATA_KEY.REGISTER ), "true") == 0 ) {
-			mRank = rank;
-			mScore = score;
-			StartCoroutine("RegisterScore");
-		}
+		// The requests wait for the server, so they run in turn off the game's frame.
+		System.Threading.Tasks.Task.Run( () => {
+			SetUser();
+			if(	string.Compare( PlayerData.GetInstance().GetUser( (int)PlayerData.USER_DATA_KEY.REGISTER ), "true") == 0 ) {
+				mRank = rank;
+				mScore = score;
+				RegisterScore();
+			}
+		} );
 	}
 
 	/// <summary>

@@ -1,5 +1,9 @@
+using System;
+using System.Diagnostics;
 using System.Linq;
+using System.Net.Sockets;
 using System.Reflection;
+using System.Threading;
 using GamePlayer;
 using UnityEngine;
 using Xunit;
@@ -60,9 +64,18 @@ namespace Game.Tests
 						return GameObject.Find("EffectBossBakuhatu(Clone)") != null;
 					}, 3000);
 					Assert.True(GameManager.GetBossObject().GetComponent<Enemy>().IsDeath());
-					Until(r, () => GameObject.Find("Result(Clone)") != null, 2400);
+					// The server is slow to answer (another client holds its one line): the result screen doesn't wait for it.
+					using (TcpClient slow = new TcpClient("127.0.0.1", r.S.Web.Port))
+					{
+						Stopwatch watch = Stopwatch.StartNew();
+						Until(r, () => GameObject.Find("Result(Clone)") != null, 2400);
+						r.Do("wait 10");
+						Assert.True(watch.Elapsed < TimeSpan.FromSeconds(30));
+						Assert.Empty(r.S.Web.ScoreList);
+					}
 					Assert.Equal(new Vector3(-6, -1, 10), GameObject.Find("result_mothership_01(Clone)").transform.position);
 					int total = GameManager.GetTotalScore();
+					Assert.True(SpinWait.SpinUntil(() => r.S.Web.ScoreList.Length > 0, 30000));
 					Assert.Equal(new[] { total }, r.S.Web.ScoreList.Select(s => s.Value));
 					Assert.True(r.Saw("web: POST http://games.example/api/ScoreRegister/"));
 

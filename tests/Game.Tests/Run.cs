@@ -15,7 +15,8 @@ namespace Game.Tests
 		public Run(string scene = null, string data = null)
 		{
 			Data = data ?? Fresh.DataDir();
-			S = Session.Start(scene, Data, 1, Printed.Add);
+			// The web stand-in prints from its own thread.
+			S = Session.Start(scene, Data, 1, line => { lock (Printed) Printed.Add(line); });
 		}
 
 		public Run Do(params string[] commands)
@@ -33,7 +34,7 @@ namespace Game.Tests
 			return this;
 		}
 
-		public bool Saw(string line) { return Printed.Contains(line); }
+		public bool Saw(string line) { lock (Printed) return Printed.Contains(line); }
 
 		public void Dispose() { S.Dispose(); }
 	}
